@@ -142,7 +142,7 @@ namespace ConnectorUI
                         // After sign-in succeeds the site is written at once, before ValidateSite
                         // runs and with the title as loaded. A later failed validation leaves this
                         // write in place.
-                        loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, "BrowserAuthentication", lintSiteRank, blnSiteWillActive: true);
+                        loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, "BrowserAuthentication", lintSiteRank, pblnStatus: true);
                     }
 
                     // Each mode validates with its own method name. Custom credentials pass the
@@ -185,7 +185,7 @@ namespace ConnectorUI
                     {
                         if ((bool)BrowserAuthenticationButton.IsChecked)
                         {
-                            loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, "BrowserAuthentication", lintSiteRank, blnSiteWillActive: true);
+                            loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, "BrowserAuthentication", lintSiteRank, pblnStatus: true);
                         }
                         else
                         {
@@ -193,9 +193,9 @@ namespace ConnectorUI
                             // On the next load, only the stored user name and password tell them
                             // apart.
                             if ((bool)this.radWindowCredentials.IsChecked)
-                                loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, string.Empty, lintSiteRank, blnSiteWillActive: true);
+                                loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, string.Empty, string.Empty, string.Empty, string.Empty, lintSiteRank, pblnStatus: true);
                             else
-                                loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, this.txtUserName.Text, this.txtPassword.Password, string.Empty, string.Empty, lintSiteRank, blnSiteWillActive: true);
+                                loobjSharePointSites.EditSite(SiteURL, txtSharePointURL.Text, SiteName, this.txtUserName.Text, this.txtPassword.Password, string.Empty, string.Empty, lintSiteRank, pblnStatus: true);
 
                         }
                         //Invoke site updated

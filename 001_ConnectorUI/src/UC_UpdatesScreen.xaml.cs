@@ -449,7 +449,7 @@ namespace ConnectorUI
             try
             {
                 lobjShowMore.Clear();
-                foreach (var Favorite in lobjSiteFavorite.Favarites)
+                foreach (Favorite Favorite in lobjSiteFavorite.Favarites)
                 {
                     if (Favorite.FollowUpdates == true)
                     {
@@ -566,7 +566,7 @@ namespace ConnectorUI
             try
             {
                 lobjFavoriteList.Clear();
-                foreach (var Favorite in lobjSiteFavorites.Favarites)
+                foreach (Favorite Favorite in lobjSiteFavorites.Favarites)
                 {
                     if (Favorite.FollowUpdates == true)
                     {
@@ -694,7 +694,7 @@ namespace ConnectorUI
             {
                 if (objSiteFavorites.Favarites.Count > 0 && pdtUpdatedResult != null && pdtUpdatedResult.Rows.Count > 0)
                 {
-                    foreach (var Favorite in objSiteFavorites.Favarites)
+                    foreach (Favorite Favorite in objSiteFavorites.Favarites)
                     {
                         for (int index = 0; index < pdtUpdatedResult.Rows.Count; index++)
                         {

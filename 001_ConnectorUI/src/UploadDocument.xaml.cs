@@ -1,12 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using SPSiteOperations = SharePointConnector.SiteOperations;
-using SPLibrary = SharePointConnector.Library;
-using SPFolder = SharePointConnector.Folder;
-using SPFile = SharePointConnector.File;
 using Utility;
-using WpfListBoxDragDrop;
 using System.IO;
 
 namespace ConnectorUI
