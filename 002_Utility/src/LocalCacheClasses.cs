@@ -71,7 +71,15 @@ namespace Utility
         GetCategoryOnly,
         Dirty, // Was requested before, but need refresh, will return  the XML even as dirty
         Refresh, // Refresh from Server, will reset WS copy back to XmlDocument and then transform again.
-        Transformed // The transformation to XLST has been made, final state
+        Transformed, // The transformation to XLST has been made, final state
+
+        // The connector's names for the same states.
+        [System.Xml.Serialization.XmlIgnore] Incomplete = Dirty, // served from the cache, refreshed in the background
+        [System.Xml.Serialization.XmlIgnore] READ = Dirty,
+        [System.Xml.Serialization.XmlIgnore] InProgress = Refresh, // not served from the cache, the server is asked again
+        [System.Xml.Serialization.XmlIgnore] READ_FAIL = Refresh,
+        [System.Xml.Serialization.XmlIgnore] Complete = Transformed, // read from the server, final state
+        [System.Xml.Serialization.XmlIgnore] READ_SUCCESS = Transformed
     }
 
     public class CacheEntry

@@ -25,6 +25,42 @@ namespace Utility
         /// <summary>
         /// Log Everything
         /// </summary>
-        Debug
+        Debug,
+
+        #region [ Other names used by the parts ]
+
+        /// <summary>
+        /// Errors and caught exceptions, logged as Errors.
+        /// </summary>
+        Error = Errors,
+        ERROR = Errors,
+        error = Errors,
+        MajorError = Errors,
+        Exception = Errors,
+        ExceptionLog = Errors,
+        ExceptionOccured = Errors,
+
+        /// <summary>
+        /// An error the program carries on after, logged as a Warning.
+        /// </summary>
+        Recoverable = Warning,
+
+        /// <summary>
+        /// Messages that are kept in production, logged as ImportantMessages.
+        /// </summary>
+        Production = ImportantMessages,
+
+        /// <summary>
+        /// Logged as Information.
+        /// </summary>
+        Info = Information,
+
+        /// <summary>
+        /// Logged as Debug.
+        /// </summary>
+        DEBUG = Debug,
+        Verbose = Debug
+
+        #endregion
     }
 }
