@@ -1840,7 +1840,7 @@ namespace ConnectorUI
             {
                 this.FolderMenuItems.Icon = new Image()
                 {
-                    Source = new BitmapImage(new Uri("Resources/arrow_breadcrumb.png", UriKind.Relative))
+                    Source = new BitmapImage(new Uri("/ConnectorUI;component/Resources/arrow_breadcrumb.png", UriKind.Relative))
                 };
                 this.FolderMenuItems.IsEnabled = true;
                 this.FolderMenuItems.Cursor = Cursors.Hand;
@@ -1849,7 +1849,7 @@ namespace ConnectorUI
             {
                 this.FolderMenuItems.Icon = new Image()
                 {
-                    Source = new BitmapImage(new Uri("Resources/arrow_disabled.png", UriKind.Relative))
+                    Source = new BitmapImage(new Uri("/ConnectorUI;component/Resources/arrow_disabled.png", UriKind.Relative))
                 };
                 this.FolderMenuItems.IsEnabled = false;
                 this.FolderMenuItems.Cursor = Cursors.Arrow;
@@ -1881,11 +1881,11 @@ namespace ConnectorUI
             string folderPath = dataContext.Remove(dataContext.Length - 1, 1);
             string urlType = ListViewUI.GetType(this.mobjSite.URL, folderPath);
             if (urlType == "FOLDER")
-                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("Resources/folder_menu.png", UriKind.Relative)), Width = 18, Height = 18 };
+                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("/ConnectorUI;component/Resources/folder_menu.png", UriKind.Relative)), Width = 18, Height = 18 };
             else if (urlType == "DOCLIB")
-                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("Resources/ITDL.png", UriKind.Relative)), Width = 18, Height = 18 };
+                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("/ConnectorUI;component/Resources/ITDL.png", UriKind.Relative)), Width = 18, Height = 18 };
             else
-                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("Resources/site_18.png", UriKind.Relative)), Width = 18, Height = 18 };
+                folderItem.Icon = new Image() { Source = new BitmapImage(new Uri("/ConnectorUI;component/Resources/site_18.png", UriKind.Relative)), Width = 18, Height = 18 };
             return folderItem;
         }
 
