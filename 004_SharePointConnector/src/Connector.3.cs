@@ -180,13 +180,13 @@ namespace SharePointConnector
                 {
                     lservice.Timeout = System.Int32.MaxValue;
                     lservice.PreAuthenticate = true;
-                    lstrChanges = lservice.UpdateListItems(lstrListId, loBatchElement);
+                    lstrChanges = lservice.UpdateListItems(lstrListId, loBatchElement).OuterXml;
                 }
                 catch
                 {
                     lservice.Timeout = System.Int32.MaxValue;
                     lservice.PreAuthenticate = true;
-                    lstrChanges = lservice.UpdateListItems(lstrListId, loBatchElement);
+                    lstrChanges = lservice.UpdateListItems(lstrListId, loBatchElement).OuterXml;
                 }
                 lbResult = true;
                 Helper.WriteToLogFile(pstrSiteURL + " ApproveOrReject END : " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.Production);
