@@ -38,8 +38,16 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    /// <summary>The events of Outlook's main window.</summary>
+    public interface ExplorerEvents_10_Event
+    {
+        event ExplorerEvents_10_SelectionChangeEventHandler SelectionChange;
+
+        event ExplorerEvents_10_CloseEventHandler Close;
+    }
+
     /// <summary>Outlook's main window.</summary>
-    public class Explorer
+    public class Explorer : ExplorerEvents_10_Event
     {
         private readonly Selection mobjSelection = new Selection();
 
@@ -91,12 +99,16 @@ namespace Microsoft.Office.Interop.Outlook
         }
     }
 
+    /// <summary>The events of an item window.</summary>
+    public interface InspectorEvents_10_Event
+    {
+        event InspectorEvents_10_CloseEventHandler Close;
+    }
+
     /// <summary>A window that shows one item.</summary>
-    public interface Inspector
+    public interface Inspector : InspectorEvents_10_Event
     {
         object CurrentItem { get; }
-
-        event InspectorEvents_10_CloseEventHandler Close;
     }
 
     public interface MailItem
@@ -104,6 +116,9 @@ namespace Microsoft.Office.Interop.Outlook
         Attachments Attachments { get; }
 
         string HTMLBody { get; set; }
+
+        /// <summary>True once the mail has been sent or received; false while it is composed.</summary>
+        bool Sent { get; }
     }
 
     public interface Attachments : IEnumerable
@@ -111,8 +126,16 @@ namespace Microsoft.Office.Interop.Outlook
         int Count { get; }
     }
 
+    /// <summary>The attachments chosen in an attachment context menu.</summary>
+    public interface AttachmentSelection : IEnumerable
+    {
+    }
+
     public interface Attachment
     {
+        /// <summary>The item the attachment belongs to.</summary>
+        object Parent { get; }
+
         string FileName { get; }
 
         int Size { get; }
