@@ -61,9 +61,9 @@ namespace Microsoft.Office.Interop.Outlook
     }
 
     /// <summary>The items selected in the main window; a 1-based collection.</summary>
-    public class Selection : IEnumerable
+    public class Selection
     {
-        internal readonly List<object> mlstItems = new List<object>();
+        private readonly List<object> mlstItems = new List<object>();
 
         public int Count
         {
@@ -73,11 +73,6 @@ namespace Microsoft.Office.Interop.Outlook
         public object this[object Index]
         {
             get { return mlstItems[(int)Index - 1]; }
-        }
-
-        public IEnumerator GetEnumerator()
-        {
-            return mlstItems.GetEnumerator();
         }
     }
 
