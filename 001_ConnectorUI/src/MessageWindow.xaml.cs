@@ -43,12 +43,14 @@ namespace ConnectorUI
                 if (pstrButtonCaption.Trim().ToUpper() == "YESNO")
                 {
                     btnOk.Visibility = Visibility.Collapsed;
+                    btnOk.IsDefault = false;
                     btnYes.IsDefault = true;
                 }
                 else
                 {
                     btnYes.Visibility = Visibility.Collapsed;
                     btnNo.Visibility = Visibility.Collapsed;
+                    btnNo.IsCancel = false;
                 }
 
                 switch (pstrImagePath.Trim().ToUpper())
