@@ -61,6 +61,7 @@ namespace ConnectorUI
             // The add dialog is one shared instance, reused for every add and edit. The flag marks
             // it as still in use until this window closes.
             mobjAdnewsite.isClosed = false;     
+            mobjAdnewsite.SubmitClicked += new EventHandler(adnewsite_SubmitClicked);
         }
 
         public AccountScreen(AddNewSite mobjAdnewsite)
@@ -70,6 +71,7 @@ namespace ConnectorUI
             this.MainFrameControl = mobjAdnewsite.MainFrameControl;
             this.mobjAdnewsite = mobjAdnewsite;
             this.mobjAdnewsite.isClosed = false;
+            this.mobjAdnewsite.SubmitClicked += new EventHandler(adnewsite_SubmitClicked);
         }
 
         /// <summary>
