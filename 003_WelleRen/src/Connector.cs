@@ -59,7 +59,45 @@ namespace WelleRen
 
         #endregion
 
+        #region Constructors
+
+        /// <summary>
+        /// Gives the item window its own side panel, a WindowsHost that starts from poPanelState,
+        /// and drops the wrapper again when the window closes.
+        /// </summary>
+        public InspectorWrapper(Inspector pobjInspector, PanelState poPanelState)
+        {
+            mInspector = pobjInspector;
+            moPanelState = poPanelState;
+            ((InspectorEvents_10_Event)mInspector).Close += Inspector_Close;
+
+            WindowsHost loWindowsHost = new WindowsHost(moPanelState);
+            moCustomTaskPane = Globals.ThisAddIn.addIn.CustomTaskPanes.Add(loWindowsHost, Globals.ThisAddIn.assemblyName, mInspector);
+            loWindowsHost.TaskPane = moCustomTaskPane;
+            moCustomTaskPane.Width = 300;
+            moCustomTaskPane.VisibleChanged += TaskPane_VisibleChanged;
+        }
+
+        #endregion
+
         #region Events
+
+        /// <summary>
+        /// Removes this window's panel and wrapper when the item window closes.
+        /// </summary>
+        private void Inspector_Close()
+        {
+            try
+            {
+                Globals.ThisAddIn.addIn.CustomTaskPanes.Remove(moCustomTaskPane);
+                Globals.ThisAddIn.InspectorWrappers.Remove(mInspector);
+                ((InspectorEvents_10_Event)mInspector).Close -= Inspector_Close;
+            }
+            catch (Exception ex)
+            {
+                Helper.WriteToLogFile("InspectorWrapper.Inspector_Close()- Exception-" + ex.Message, LoggingLevel.Exception);
+            }
+        }
 
         /// <summary>
         /// Keeps the ribbon toggle of this inspector's window in step with its pane's visibility.
@@ -132,10 +170,47 @@ namespace WelleRen
         public Microsoft.Office.Interop.Outlook.Application Application;
 
         private Explorer currentExplorer = null;
+
+        internal ThisAddIn addIn;
+
         public CustomThisAddIn(ThisAddIn addIn)
         {
             this.addIn = addIn;
             Application = addIn.Application;
+        }
+
+        /// <summary>
+        /// Creates the main window's side panel and hooks the Outlook events handled below. Runs
+        /// once Globals.ThisAddIn is set, because the WindowsHost constructor reads it.
+        /// </summary>
+        internal void Start()
+        {
+            try
+            {
+                OutlookApplication = Application;
+                moWindowsHost = new WindowsHost();
+                moCustomTaskPane = addIn.CustomTaskPanes.Add(moWindowsHost, assemblyName);
+                moWindowsHost.TaskPane = moCustomTaskPane;
+                moCustomTaskPane.Width = 300;
+                moCustomTaskPane.Visible = true;
+                moCustomTaskPane.VisibleChanged += moCustomTaskPane_VisibleChanged;
+
+                currentExplorer = Application.ActiveExplorer();
+                ((ExplorerEvents_10_Event)currentExplorer).Close += explEvents_Close;
+                currentExplorer.SelectionChange += CurrentExplorer_Event;
+                OutlookApplication.ItemLoad += OutlookApplication_ItemLoad;
+
+                inspectors = Application.Inspectors;
+                inspectors.NewInspector += Inspectors_NewInspector;
+                foreach (Inspector lobjInspector in inspectors)
+                {
+                    Inspectors_NewInspector(lobjInspector);
+                }
+            }
+            catch (Exception ex)
+            {
+                Helper.WriteToLogFile("CustomThisAddIn.Start()-Exception-" + ex.Message, LoggingLevel.Exception);
+            }
         }
 
         /// <summary>
@@ -267,7 +342,7 @@ namespace WelleRen
             {
                 var imageList = new ImageList();
                 imageList.Images.Add(poCommandbarImage);
-                lopictImage = ConvertImage.Convert(poCommandbarImage);
+                lopictImage = RibbonContextMenuAttachment.ConvertImage.Convert(poCommandbarImage);
             }
             catch (Exception ex)
             {
