@@ -327,11 +327,6 @@ namespace WelleRen
             get { return this.GetRibbon<NorvevikRibbon>(); }
         }
 
-        internal Appointment Appointment
-        {
-            get { return this.GetRibbon<Appointment>(); }
-        }
-
         internal ThisRibbonCollection this[Microsoft.Office.Interop.Outlook.Inspector inspector]
         {
             get { return this.GetRibbonContextCollection<ThisRibbonCollection>(inspector); }
@@ -345,11 +340,6 @@ namespace WelleRen
         internal NewMailMessage NewMailMessageRibbon
         {
             get { return this.GetRibbon<NewMailMessage>(); }
-        }
-
-        internal ReadMessage ReadMessage
-        {
-            get { return this.GetRibbon<ReadMessage>(); }
         }
 
         internal TabTasks Tasks
