@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using System.Runtime.InteropServices;
@@ -227,6 +228,39 @@ namespace WelleRen
         }
 
         /// <summary>
+        /// This method is used to save the mail's attachments to SharePoint from the save button:
+        /// the mail of the clicked window, or the mail selected in the main window.
+        /// </summary>
+        /// <param name="control">IRibbonUI</param>
+        public void OnSaveMailClick(Office.IRibbonControl control)
+        {
+            Outlook.Inspector inspector = control.Context as Outlook.Inspector;
+            Outlook.MailItem item = inspector != null ? inspector.CurrentItem as Outlook.MailItem : Globals.ThisAddIn.currentMailItem;
+            ConnectorUI.SaveToSharePoint saveWindow = new ConnectorUI.SaveToSharePoint(item, !item.Sent);
+            saveWindow.MainFrameControl = Globals.ThisAddIn.moWindowsHost.mainFrame1;
+            saveWindow.Show();
+        }
+
+        /// <summary>
+        /// This method is used to save the attachments chosen in the attachment context menu to
+        /// SharePoint.
+        /// </summary>
+        /// <param name="control">IRibbonUI</param>
+        public void OnSaveAttachmentClick(Office.IRibbonControl control)
+        {
+            Outlook.MailItem item = null;
+            List<string> fileNames = new List<string>();
+            foreach (Outlook.Attachment attachment in (Outlook.AttachmentSelection)control.Context)
+            {
+                item = attachment.Parent as Outlook.MailItem;
+                fileNames.Add(attachment.FileName);
+            }
+            ConnectorUI.SaveToSharePoint saveWindow = new ConnectorUI.SaveToSharePoint(item, !item.Sent, fileNames);
+            saveWindow.MainFrameControl = Globals.ThisAddIn.moWindowsHost.mainFrame1;
+            saveWindow.Show();
+        }
+
+        /// <summary>
         /// This method is used to dispaly the read and save to attachmet 
         /// button 
         /// </summary>
@@ -286,14 +320,12 @@ namespace WelleRen
         /// This method is used to display the save to fenrodor appointment button
         /// </summary>
         /// <param name="control">IRibbonUI</param>
-        /// <param name="pressState">press state</param>
         /// <returns></returns>
-        public bool AppointmentButtonState(Office.IRibbonControl control, bool pressState)
+        public bool AppointmentButtonState(Office.IRibbonControl control)
         {
             this.ribbon.Invalidate();
             Outlook.Inspector inspector = control.Context as Outlook.Inspector;
-            // Same test as ReadMailButtonState, including the MailItem check; pressState is not
-            // read.
+            // Same test as ReadMailButtonState, including the MailItem check.
             if (inspector != null && inspector.CurrentItem is Outlook.MailItem)
             {
                 InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
