@@ -193,11 +193,10 @@ namespace SharePointStandIn
             lock (State)
             {
                 Requests.Add(lstrService.Replace(".asmx", string.Empty) + "." + lobjCall.Operation);
+                // As on SharePoint, _vti_bin answers under any path; the web holding that path is the one served.
                 lobjCall.Web = State.FindWeb(SiteState.ToPath(pstrWebPath), out lstrRest);
                 try
                 {
-                    if (lstrRest.Length > 0)
-                        throw new SpException("There is no web at " + pstrWebPath, 404);
                     string lstrInner;
                     switch (lstrService)
                     {

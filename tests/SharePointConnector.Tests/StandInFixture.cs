@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using SharePointStandIn;
+using Xunit;
+
+// The connector keeps its state in statics (cache, internal list name, tokens), so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SharePointConnector.Tests
+{
+    /// <summary>
+    /// Starts the SharePoint stand-in in this process for each test, on a free port, with the
+    /// tests' own seed; the connector is then driven as the UI drives it, against Site.
+    /// </summary>
+    public abstract class StandInFixture : IDisposable
+    {
+        protected const string User = "alice", Password = "secret", Domain = "";
+
+        private const string Seed =
+            "<Seed><Web Title='Home'><Web Name='team' Title='Team Site'>" +
+            "<List Title='Docs' EnableVersioning='TRUE' EnableMinorVersion='TRUE'><Folder Name='Reports'/><View DisplayName='Mine' Fields='LinkFilename;Editor'/></List>" +
+            "<List Title='Documents' Url='Shared Documents'/>" +
+            "<List Title='Approvals' EnableVersioning='TRUE' EnableModeration='TRUE'><Field Name='Status' Type='Choice' Choices='Draft;Final'/></List>" +
+            "<List Title='Style Library'/><List Title='Tasks' ServerTemplate='107'/>" +
+            "<Web Name='sub' Title='Sub Site'/></Web></Web></Seed>";
+
+        private static readonly string Root = Path.Combine(Path.GetTempPath(), "SharePointConnector.Tests." + Guid.NewGuid().ToString("N"));
+
+        protected readonly StandInServer Server;
+        /// <summary>The team site, as an account holds it.</summary>
+        protected readonly string Site;
+
+        static StandInFixture()
+        {
+            // Utility writes its log and configuration files under the user's application data folder.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+            Directory.CreateDirectory(Root);
+            File.WriteAllText(Path.Combine(Root, "seed.xml"), Seed);
+        }
+
+        protected StandInFixture()
+        {
+            TcpListener lobjPort = new TcpListener(IPAddress.Loopback, 0);
+            lobjPort.Start();
+            int lintPort = ((IPEndPoint)lobjPort.LocalEndpoint).Port;
+            lobjPort.Stop();
+            Server = new StandInServer(lintPort, Path.Combine(Root, "seed.xml"), User, Password);
+            Server.Start();
+            Site = Server.BaseURL + "/team";
+            // Opening a site in the side panel lists its sub-sites and libraries first.
+            Connector.SiteDocLibraries(Site, User, Password, Domain);
+        }
+
+        /// <summary>Writes a local file whose Windows path ends in "name", as the UI hands it over.</summary>
+        protected static string LocalFile(string pstrName, string pstrText)
+        {
+            // On this machine "in\name" is one file name; the connector takes the part after the last backslash.
+            string lstrPath = Path.Combine(Root, "in\\" + pstrName);
+            File.WriteAllText(lstrPath, pstrText);
+            return lstrPath;
+        }
+
+        /// <summary>Uploads a file with a PUT, as the save and drag-and-drop paths do.</summary>
+        protected void Upload(string pstrFolderURL, string pstrName, string pstrText)
+        {
+            string lstrError = string.Empty;
+            // The upload names the library by the internal name of the one last listed, so the folder is
+            // listed first, as the side panel shows it before a file is dropped in (recursively, which
+            // leaves the cache alone).
+            Connector.GetListItems(Site, pstrFolderURL, false, true, User, Password, Domain);
+            Assert.True(Connector.UploadFile(Site, LocalFile(pstrName, pstrText), pstrFolderURL, User, Password, Domain, ref lstrError), lstrError);
+        }
+
+        public void Dispose()
+        {
+            Server.Dispose();
+        }
+    }
+}
