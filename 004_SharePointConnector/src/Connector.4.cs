@@ -595,7 +595,7 @@ namespace SharePointConnector
                 {
                     queryService.Timeout = int.MaxValue;
                     queryService.PreAuthenticate = true;
-                    dsSearch = queryService.QueryEx(lstrxmlQuery.ToString());
+                    dsSearch = queryService.QueryEx(query);
                 }
                 dtSearch = new DataTable();
 
