@@ -377,8 +377,13 @@ namespace SharePointStandIn
                 throw new SpException("There is no document library at " + pstrURL, 409);
             int lintSlash = lstrInList.LastIndexOf('/');
             string lstrDir = lintSlash < 0 ? string.Empty : lstrInList.Substring(0, lintSlash);
-            if (lstrDir.Length > 0 && (FindItem(lList, lstrDir) == null || !FindItem(lList, lstrDir).IsFolder))
-                throw new SpException("The folder " + lstrDir + " does not exist.", 409);
+            if (lstrDir.Length > 0)
+            {
+                SpItem lFolder = FindItem(lList, lstrDir);
+                if (lFolder == null || !lFolder.IsFolder)
+                    throw new SpException("The folder " + lstrDir + " does not exist.", 409);
+                lstrDir = lFolder.Path;
+            }
             SpItem lItem = FindItem(lList, lstrInList);
             if (lItem != null && lItem.IsFolder)
                 throw new SpException("A folder of that name exists.", 409);
