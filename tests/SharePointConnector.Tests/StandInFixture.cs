@@ -36,7 +36,7 @@ namespace SharePointConnector.Tests
         {
             // Utility writes its log and configuration files under the user's application data folder.
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
-            Directory.CreateDirectory(Root);
+            Directory.CreateDirectory(Path.Combine(Root, "in"));
             File.WriteAllText(Path.Combine(Root, "seed.xml"), Seed);
         }
 
@@ -49,6 +49,8 @@ namespace SharePointConnector.Tests
             Server = new StandInServer(lintPort, Path.Combine(Root, "seed.xml"), User, Password);
             Server.Start();
             Site = Server.BaseURL + "/team";
+            // Should a test fail, a server error is then logged rather than shown in a box that blocks the run.
+            Connector.mblnIsOkClick = true;
             // Opening a site in the side panel lists its sub-sites and libraries first.
             Connector.SiteDocLibraries(Site, User, Password, Domain);
         }
@@ -56,7 +58,8 @@ namespace SharePointConnector.Tests
         /// <summary>Writes a local file whose Windows path ends in "name", as the UI hands it over.</summary>
         protected static string LocalFile(string pstrName, string pstrText)
         {
-            // On this machine "in\name" is one file name; the connector takes the part after the last backslash.
+            // Mono reads the backslash as a separator under MONO_IOMAP=all, else as part of the name; the
+            // connector takes the part after the last backslash either way.
             string lstrPath = Path.Combine(Root, "in\\" + pstrName);
             File.WriteAllText(lstrPath, pstrText);
             return lstrPath;
