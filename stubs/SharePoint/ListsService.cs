@@ -24,10 +24,10 @@ namespace SharePointStandIn
                     return StandInServer.Result(pobjCall, new XElement(Sp + "Lists", pobjCall.Web.Lists.Select(l => ListNode(pobjCall, l))));
                 case "GetList":
                     lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
-                    return StandInServer.Result(pobjCall, ListNode(pobjCall, lList).Add2(FieldsNode(lList)));
+                    return StandInServer.Result(pobjCall, FullListNode(pobjCall, lList));
                 case "GetListAndView":
                     lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
-                    return StandInServer.Result(pobjCall, new XElement(Sp + "ListAndView", ListNode(pobjCall, lList).Add2(FieldsNode(lList)),
+                    return StandInServer.Result(pobjCall, new XElement(Sp + "ListAndView", FullListNode(pobjCall, lList),
                         ViewsService.ViewNode(lList, ViewsService.FindView(lList, pobjCall.Text("viewName")), true)));
                 case "GetListItems":
                     return StandInServer.Result(pobjCall, ListItems(pState, pobjCall, false));
@@ -67,6 +67,8 @@ namespace SharePointStandIn
                     pState.Record(lList, lItem, "Update");
                     return StandInServer.Result(pobjCall, "true");
                 case "UpdateListItems":
+                    if (string.IsNullOrEmpty(pobjCall.Text("listName")))
+                        return StandInServer.Result(pobjCall, Follow(pState, pobjCall));
                     lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
                     return StandInServer.Result(pobjCall, UpdateListItems(pState, pobjCall, lList));
                 case "GetListContentTypes":
@@ -114,7 +116,34 @@ namespace SharePointStandIn
                 new XAttribute("EnableModeration", pList.Moderation ? "True" : "False"),
                 new XAttribute("RootFolder", lstrRoot),
                 new XAttribute("WebFullUrl", "/" + pList.Web.Path),
-                new XAttribute("WebId", pList.Web.Id));
+                new XAttribute("WebId", pList.Web.Id),
+                Norvevik(pobjCall, pList, null, true));
+        }
+
+        /// <summary>
+        /// For a list or item of a web with a second (norvevik) address: that address, the parent's
+        /// address and, when asked, the absolute URL, as the ows_ attributes of that server.
+        /// </summary>
+        private static XAttribute[] Norvevik(SoapCall pobjCall, SpList pList, SpItem pItem, bool pblnAbsUrl)
+        {
+            SpWeb lWeb = pList.Web;
+            if (lWeb.NorvevikPath == null)
+                return null;
+            string lstrInWeb = pList.RootName + (pItem == null || pItem.Path.Length == 0 ? string.Empty : "/" + pItem.Path);
+            string lstrParent = pItem == null ? string.Empty : pItem.Dir.Length == 0 ? "/" + pList.RootName : "/" + pList.RootName + "/" + pItem.Dir;
+            return new[]
+            {
+                new XAttribute("ows_norvevikURL", pobjCall.BaseURL + "/" + Uri.EscapeUriString(lWeb.NorvevikPath + "/" + lstrInWeb)),
+                new XAttribute("ows_parentURL", pobjCall.WebURL(lWeb) + Uri.EscapeUriString(lstrParent)),
+                pblnAbsUrl ? new XAttribute("ows_EncodedAbsUrl", pobjCall.WebURL(lWeb) + "/" + Uri.EscapeUriString(lstrInWeb)) : null
+            };
+        }
+
+        /// <summary>A List node with its fields and, when it has one, its validation formula and message.</summary>
+        private static XElement FullListNode(SoapCall pobjCall, SpList pList)
+        {
+            return ListNode(pobjCall, pList).Add2(FieldsNode(pList), pList.ValidationFormula.Length == 0 ? null
+                : new XElement(Sp + "Validation", new XAttribute("Message", pList.ValidationMessage), pList.ValidationFormula));
         }
 
         private static XElement FieldsNode(SpList pList)
@@ -155,7 +184,9 @@ namespace SharePointStandIn
         /// </summary>
         private static XElement ListItems(SiteState pState, SoapCall pobjCall, bool pblnChanges)
         {
-            SpList lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
+            // The list with the empty name: the changes in the folders the user follows on this web.
+            bool lblnFollowed = pblnChanges && string.IsNullOrEmpty(pobjCall.Text("listName"));
+            SpList lList = lblnFollowed ? null : pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
             XElement lxOptions = pobjCall.Node("queryOptions");
             XElement lxQuery = pobjCall.Node("query");
             string lstrFolder = lxOptions == null ? null : (string)lxOptions.Elements().FirstOrDefault(e => e.Name.LocalName == "Folder");
@@ -168,7 +199,7 @@ namespace SharePointStandIn
                 lintLimit = 100;
 
             string lstrDir = string.Empty;
-            if (!string.IsNullOrEmpty(lstrFolder))
+            if (!string.IsNullOrEmpty(lstrFolder) && !lblnFollowed)
             {
                 string lstrInList;
                 SpList lFolderList = pState.Locate(lstrFolder, lList.Web, out lstrInList);
@@ -182,15 +213,25 @@ namespace SharePointStandIn
             if (pblnChanges && !string.IsNullOrEmpty(lstrToken))
                 llngSince = SiteState.TokenSeq(lstrToken);
 
-            List<SpItem> lItems = lList.Items
-                .Where(i => InScope(i, lstrDir, lstrScope))
-                .Where(i => lxWhere == null || Matches(pState, lList, i, lxWhere.Elements().First()))
-                .Where(i => i.ChangeSeq > llngSince)
-                .OrderBy(i => i.IsFolder ? 0 : 1).ThenBy(i => i.Name, StringComparer.OrdinalIgnoreCase)
-                .Take(lintLimit).ToList();
+            XElement lxOrder = lxQuery == null ? null : lxQuery.Elements().FirstOrDefault(e => e.Name.LocalName == "OrderBy");
+            XElement lxOrderRef = lxOrder == null ? null : lxOrder.Elements().FirstOrDefault();
+            List<KeyValuePair<SpList, SpItem>> lItems = (lblnFollowed
+                    ? pobjCall.Web.Lists.SelectMany(l => l.Items.Where(i => Followed(pobjCall.Web, l, i)).Select(i => new KeyValuePair<SpList, SpItem>(l, i)))
+                    : lList.Items.Where(i => InScope(i, lstrDir, lstrScope)).Select(i => new KeyValuePair<SpList, SpItem>(lList, i)))
+                .Where(p => lxWhere == null || Matches(pState, p.Key, p.Value, lxWhere.Elements().First()))
+                .Where(p => p.Value.ChangeSeq > llngSince)
+                .OrderBy(p => p.Value.IsFolder ? 0 : 1).ThenBy(p => p.Value.Name, StringComparer.OrdinalIgnoreCase).ToList();
+            if (lxOrderRef != null)
+            {
+                string lstrField = (string)lxOrderRef.Attribute("Name");
+                Func<KeyValuePair<SpList, SpItem>, string> lfnKey = p => lstrField == "ID" ? p.Value.Id.ToString("D10") : FieldValue(pState, p.Key, p.Value, lstrField);
+                lItems = ("FALSE".Equals((string)lxOrderRef.Attribute("Ascending"), StringComparison.OrdinalIgnoreCase)
+                    ? lItems.OrderByDescending(lfnKey, StringComparer.OrdinalIgnoreCase) : lItems.OrderBy(lfnKey, StringComparer.OrdinalIgnoreCase)).ToList();
+            }
+            lItems = lItems.Take(lintLimit).ToList();
 
             XElement lxData = new XElement(Rs + "data", new XAttribute("ItemCount", lItems.Count),
-                lItems.Select(i => Row(pState, pobjCall, lList, i, lblnUtc, !pblnChanges)));
+                lItems.Select(p => Row(pState, pobjCall, p.Key, p.Value, lblnUtc, !pblnChanges || lblnFollowed)));
             XElement lxItems = new XElement(Sp + "listitems",
                 new XAttribute(XNamespace.Xmlns + "s", "uuid:BDC6E3F0-6DA3-11d1-A2A3-00AA00C14882"),
                 new XAttribute(XNamespace.Xmlns + "dt", "uuid:C2F41010-65B3-11d1-A29F-00AA00C14882"),
@@ -201,8 +242,8 @@ namespace SharePointStandIn
                 lxItems.Add(lxData);
                 return lxItems;
             }
-            XElement lxChanges = new XElement(Sp + "Changes", new XAttribute("LastChangeToken", pState.Token(lList.Id)),
-                pState.Changes.Where(c => c.List == lList && c.Type == "Delete" && c.Seq > llngSince && llngSince >= 0)
+            XElement lxChanges = new XElement(Sp + "Changes", new XAttribute("LastChangeToken", pState.Token(lblnFollowed ? pobjCall.Web.Id : lList.Id)),
+                pState.Changes.Where(c => (lblnFollowed ? Followed(pobjCall.Web, c.List, c.Item) : c.List == lList) && c.Type == "Delete" && c.Seq > llngSince && llngSince >= 0)
                     .Select(c => new XElement(Sp + "Id", new XAttribute("ChangeType", "Delete"), new XAttribute("UniqueId", "{" + c.Item.UniqueId + "}"), c.Item.Id)));
             lxItems.Add(new XText("\n"), lxChanges, new XText("\n"), lxData, new XText("\n"));
             return lxItems;
@@ -218,6 +259,13 @@ namespace SharePointStandIn
             if (pstrScope.Equals("Recursive", StringComparison.OrdinalIgnoreCase))
                 return lblnUnder && !pItem.IsFolder;
             return pItem.Dir.Equals(pstrDir, StringComparison.OrdinalIgnoreCase);
+        }
+
+        /// <summary>Whether an item lies in a folder the user follows on the web.</summary>
+        private static bool Followed(SpWeb pWeb, SpList pList, SpItem pItem)
+        {
+            string lstrDir = "/" + SiteState.ServerRelative(pList, null) + (pItem.Dir.Length == 0 ? string.Empty : "/" + pItem.Dir);
+            return pList.Web == pWeb && pWeb.Followed.Any(f => lstrDir.Equals(f, StringComparison.OrdinalIgnoreCase) || lstrDir.StartsWith(f + "/", StringComparison.OrdinalIgnoreCase));
         }
 
         /// <summary>A field's value as CAML compares it.</summary>
@@ -298,6 +346,8 @@ namespace SharePointStandIn
                 new XAttribute("ows__ModerationStatus", pItem.ModerationStatus));
             if (pblnAbsUrl)
                 lxRow.Add(new XAttribute("ows_EncodedAbsUrl", pobjCall.BaseURL + "/" + Uri.EscapeUriString(lstrServerRel)));
+            if (pList.Web.NorvevikPath != null)
+                lxRow.Add(Norvevik(pobjCall, pList, pItem, false), pblnAbsUrl ? new XAttribute("ows_Login", pItem.Editor) : null);
             if (!pItem.IsFolder)
             {
                 int lintDot = pItem.Name.LastIndexOf('.');
@@ -316,7 +366,11 @@ namespace SharePointStandIn
         #endregion
 
         #region Updates
-        /// <summary>UpdateListItems: runs each Method of the batch; Moderate sets the approval status and comments.</summary>
+        /// <summary>
+        /// UpdateListItems: runs each Method of the batch on the item of its ID. Moderate sets the
+        /// approval status and comments, Update the fields given (FileLeafRef renames a file),
+        /// Delete removes the file or the folder with what it holds.
+        /// </summary>
         private static XElement UpdateListItems(SiteState pState, SoapCall pobjCall, SpList pList)
         {
             XElement lxResults = new XElement(Sp + "Results");
@@ -355,6 +409,27 @@ namespace SharePointStandIn
                         pState.Record(pList, lItem, "Update");
                     }
                 }
+                else if (lstrCmd == "Delete")
+                {
+                    pState.Delete(pList, lItem);
+                }
+                else if (lstrCmd == "Update")
+                {
+                    foreach (KeyValuePair<string, string> lPair in lFields.Where(f => f.Key != "ID" && f.Key != "FileRef"))
+                    {
+                        SpField lField = pList.Fields.FirstOrDefault(f => f.Name.Equals(lPair.Key, StringComparison.OrdinalIgnoreCase));
+                        if (lField == null || (lField.Name == "FileLeafRef" && (lItem.IsFolder || lPair.Value.Trim().Length == 0)))
+                        {
+                            lstrCode = "0x80070057";
+                            lstrError = "The field " + lPair.Key + " cannot be set.";
+                        }
+                        else if (lField.Name == "FileLeafRef")
+                            lItem.Name = lPair.Value.Trim();
+                        else
+                            lItem.Values[lField.Name] = lPair.Value;
+                    }
+                    pState.Record(pList, lItem, "Update");
+                }
                 else
                 {
                     lstrCode = "0x80070057";
@@ -363,9 +438,40 @@ namespace SharePointStandIn
                 XElement lxResult = new XElement(Sp + "Result", new XAttribute("ID", (string)lxMethod.Attribute("ID") + "," + lstrCmd), new XElement(Sp + "ErrorCode", lstrCode));
                 if (lstrError != null)
                     lxResult.Add(new XElement(Sp + "ErrorText", lstrError));
-                else
+                else if (lstrCmd != "Delete")
                     lxResult.Add(Row(pState, pobjCall, pList, lItem, false, true));
                 lxResults.Add(lxResult);
+            }
+            return lxResults;
+        }
+
+        /// <summary>
+        /// UpdateListItems on the list with the empty name: New follows the folder (or library) its
+        /// FileRef names, Delete stops following it.
+        /// </summary>
+        private static XElement Follow(SiteState pState, SoapCall pobjCall)
+        {
+            XElement lxResults = new XElement(Sp + "Results");
+            foreach (XElement lxMethod in pobjCall.Node("updates").Elements().Where(e => e.Name.LocalName == "Method"))
+            {
+                string lstrCmd = (string)lxMethod.Attribute("Cmd"), lstrInList = null, lstrError = null;
+                XElement lxRef = lxMethod.Elements().FirstOrDefault(e => (string)e.Attribute("Name") == "FileRef");
+                SpList lList = lxRef == null ? null : pState.Locate(lxRef.Value, pobjCall.Web, out lstrInList);
+                SpItem lFolder = lList == null || lstrInList.Length == 0 ? null : SiteState.FindItem(lList, lstrInList);
+                if (lList == null || lList.Web != pobjCall.Web || (lstrInList.Length > 0 && (lFolder == null || !lFolder.IsFolder)))
+                    lstrError = "The folder " + (lxRef == null ? string.Empty : lxRef.Value) + " does not exist.";
+                else if (lstrCmd != "New" && lstrCmd != "Delete")
+                    lstrError = "The command " + lstrCmd + " is not supported.";
+                else
+                {
+                    string lstrPath = "/" + SiteState.ServerRelative(lList, lFolder);
+                    pobjCall.Web.Followed.RemoveAll(f => f.Equals(lstrPath, StringComparison.OrdinalIgnoreCase));
+                    if (lstrCmd == "New")
+                        pobjCall.Web.Followed.Add(lstrPath);
+                }
+                lxResults.Add(new XElement(Sp + "Result", new XAttribute("ID", (string)lxMethod.Attribute("ID") + "," + lstrCmd),
+                    new XElement(Sp + "ErrorCode", lstrError == null ? "0x00000000" : "0x81020030"),
+                    lstrError == null ? null : new XElement(Sp + "ErrorText", lstrError)));
             }
             return lxResults;
         }

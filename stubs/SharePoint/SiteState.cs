@@ -20,6 +20,8 @@ namespace SharePointStandIn
         public SpWeb Parent;
         public List<SpWeb> Webs = new List<SpWeb>();
         public List<SpList> Lists = new List<SpList>();
+        /// <summary>The folders the user follows on this web (server-relative), whose changes the list with the empty name reports.</summary>
+        public List<string> Followed = new List<string>();
     }
 
     /// <summary>A list or document library.</summary>
@@ -31,6 +33,7 @@ namespace SharePointStandIn
         public string RootName;
         public int ServerTemplate = 101;
         public bool Versioning, MinorVersions, Moderation;
+        public string ValidationFormula = string.Empty, ValidationMessage = string.Empty;
         public SpWeb Web;
         public int NextId = 1;
         public DateTime Created = DateTime.UtcNow, Modified = DateTime.UtcNow;
@@ -152,6 +155,8 @@ namespace SharePointStandIn
             lList.Versioning = Flag(pxList, "EnableVersioning");
             lList.MinorVersions = Flag(pxList, "EnableMinorVersion");
             lList.Moderation = Flag(pxList, "EnableModeration");
+            lList.ValidationFormula = (string)pxList.Attribute("ValidationFormula") ?? string.Empty;
+            lList.ValidationMessage = (string)pxList.Attribute("ValidationMessage") ?? string.Empty;
             lList.Fields.Add(new SpField { Name = "FileLeafRef", DisplayName = "Name", Type = "File", Required = true });
             lList.Fields.Add(new SpField { Name = "Title", DisplayName = "Title" });
             foreach (XElement lxField in pxList.Elements("Field"))
@@ -162,6 +167,7 @@ namespace SharePointStandIn
                     DisplayName = (string)lxField.Attribute("DisplayName") ?? (string)lxField.Attribute("Name"),
                     Type = (string)lxField.Attribute("Type") ?? "Text",
                     Required = Flag(lxField, "Required"),
+                    Hidden = Flag(lxField, "Hidden"),
                     Choices = ((string)lxField.Attribute("Choices") ?? string.Empty).Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
                 });
             }
@@ -169,6 +175,13 @@ namespace SharePointStandIn
             foreach (XElement lxView in pxList.Elements("View"))
                 lList.Views.Add(new SpView { DisplayName = (string)lxView.Attribute("DisplayName"), Fields = ((string)lxView.Attribute("Fields") ?? "LinkFilename").Split(';') });
             ReadFolders(pxList, lList, string.Empty);
+            // The items of a plain list (not a library): their attributes are their field values.
+            foreach (XElement lxItem in pxList.Elements("Item"))
+            {
+                SpItem lItem = NewItem(lList, string.Empty, lList.NextId + "_.000", false);
+                foreach (XAttribute lxValue in lxItem.Attributes())
+                    lItem.Values[lxValue.Name.LocalName] = lxValue.Value;
+            }
             return lList;
         }
 
@@ -329,6 +342,17 @@ namespace SharePointStandIn
                 pItem.Editor = User;
             }
             pList.Modified = DateTime.UtcNow;
+        }
+
+        /// <summary>Deletes a file, or a folder with all it holds.</summary>
+        public void Delete(SpList pList, SpItem pItem)
+        {
+            foreach (SpItem lItem in pList.Items.Where(i => i == pItem || i.Dir.Equals(pItem.Path, StringComparison.OrdinalIgnoreCase)
+                || i.Dir.StartsWith(pItem.Path + "/", StringComparison.OrdinalIgnoreCase)).ToList())
+            {
+                pList.Items.Remove(lItem);
+                Record(pList, lItem, "Delete");
+            }
         }
 
         /// <summary>A change token in SharePoint's form: version;scope;object id;time;change number.</summary>

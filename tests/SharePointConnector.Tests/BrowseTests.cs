@@ -57,7 +57,7 @@ namespace SharePointConnector.Tests
         {
             DataView ldv = Connector.GetDocLibrary(Site, User, Password, Domain);
 
-            Assert.Equal(new[] { "Docs", "Documents", "Approvals", "Style Library", "Tasks" }, ldv.Cast<DataRowView>().Select(r => r["Title"].ToString()));
+            Assert.Equal(new[] { "Docs", "Documents", "Approvals", "Style Library", "Tasks", "ClientUpdates" }, ldv.Cast<DataRowView>().Select(r => r["Title"].ToString()));
         }
 
         [Fact]

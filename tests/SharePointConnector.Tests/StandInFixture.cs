@@ -22,9 +22,14 @@ namespace SharePointConnector.Tests
             "<Seed><Web Title='Home'><Web Name='team' Title='Team Site'>" +
             "<List Title='Docs' EnableVersioning='TRUE' EnableMinorVersion='TRUE'><Folder Name='Reports'/><View DisplayName='Mine' Fields='LinkFilename;Editor'/></List>" +
             "<List Title='Documents' Url='Shared Documents'/>" +
-            "<List Title='Approvals' EnableVersioning='TRUE' EnableModeration='TRUE'><Field Name='Status' Type='Choice' Choices='Draft;Final'/></List>" +
+            "<List Title='Approvals' EnableVersioning='TRUE' EnableModeration='TRUE' ValidationFormula='=[Status]&lt;&gt;\"\"' ValidationMessage='Choose a status'>" +
+            "<Field Name='Status' Type='Choice' Choices='Draft;Final'/></List>" +
             "<List Title='Style Library'/><List Title='Tasks' ServerTemplate='107'/>" +
-            "<Web Name='sub' Title='Sub Site'/></Web></Web></Seed>";
+            "<List Title='ClientUpdates' ServerTemplate='100'><Item Title='FenroDor' ClientVersion='2.0.0'/>" +
+            "<Item Title='FenroDor' ClientVersion='2.1.0' ReleaseNote='Faster sync' DownloadURL='http://example.invalid/setup.exe' Revision='7'/>" +
+            "<Item Title='Other' ClientVersion='9.0'/></List>" +
+            "<Web Name='sub' Title='Sub Site'/></Web>" +
+            "<Web Name='portal' Title='Portal' norvevikURL='/nv/portal'><List Title='Docs'><Folder Name='Reports'/></List></Web></Web></Seed>";
 
         private static readonly string Root = Path.Combine(Path.GetTempPath(), "SharePointConnector.Tests." + Guid.NewGuid().ToString("N"));
 
