@@ -22,9 +22,6 @@ namespace SharePointStandIn
             {
                 case "GetListCollection":
                     return StandInServer.Result(pobjCall, new XElement(Sp + "Lists", pobjCall.Web.Lists.Select(l => ListNode(pobjCall, l))));
-                case "GetList":
-                    lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
-                    return StandInServer.Result(pobjCall, FullListNode(pobjCall, lList));
                 case "GetListAndView":
                     lList = pState.FindList(pobjCall.Web, pobjCall.Text("listName"));
                     return StandInServer.Result(pobjCall, new XElement(Sp + "ListAndView", FullListNode(pobjCall, lList),
@@ -85,7 +82,7 @@ namespace SharePointStandIn
                     return StandInServer.Result(pobjCall, ContentTypeNode(pobjCall, lList, "Document", lstrId).Add2(
                         new XElement(Sp + "Folder", new XAttribute("TargetName", "Forms/Document")), FieldsNode(lList)));
             }
-            throw new SpException("Lists.asmx has no operation " + pobjCall.Operation, 404);
+            throw new SpException("Lists.asmx has no operation " + pobjCall.Operation);
         }
 
         private static XElement Add2(this XElement px, params object[] parrContent)

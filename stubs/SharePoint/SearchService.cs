@@ -20,7 +20,7 @@ namespace SharePointStandIn
         public static string Invoke(SiteState pState, SoapCall pobjCall)
         {
             if (pobjCall.Operation != "QueryEx")
-                throw new SpException("The search service has no operation " + pobjCall.Operation, 404);
+                throw new SpException("The search service has no operation " + pobjCall.Operation);
             XElement lxText;
             try
             {

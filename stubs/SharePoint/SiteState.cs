@@ -40,8 +40,6 @@ namespace SharePointStandIn
         public List<SpItem> Items = new List<SpItem>();
         public List<SpField> Fields = new List<SpField>();
         public List<SpView> Views = new List<SpView>();
-
-        public string WebRelativeRoot { get { return RootName; } }
     }
 
     public class SpField

@@ -1,5 +1,5 @@
 // Stand-in for a SharePoint server on this machine: an HttpListener on 127.0.0.1 that asks for Basic
-// credentials, serves the ASMX web services the connector's proxies call (SOAP 1.1 and 1.2, under
+// credentials, serves the ASMX web services the connector's proxies call (SOAP 1.1, under
 // <web>/_vti_bin/*.asmx) and GET/PUT of file URLs, all against the in-memory SiteState.
 namespace SharePointStandIn
 {
@@ -178,12 +178,9 @@ namespace SharePointStandIn
         #endregion
 
         #region SOAP
-        private static readonly XNamespace Soap11 = "http://schemas.xmlsoap.org/soap/envelope/";
-
         private void HandleSoap(HttpListenerContext pobjContext, string pstrWebPath, string pstrService)
         {
             XElement lxEnvelope = XDocument.Load(pobjContext.Request.InputStream).Root;
-            XNamespace lnsSoap = lxEnvelope.Name.Namespace;
             XElement lxBody = lxEnvelope.Elements().First(e => e.Name.LocalName == "Body").Elements().First();
             string lstrService = pstrService.ToLowerInvariant();
             string lstrRest;
@@ -207,38 +204,29 @@ namespace SharePointStandIn
                         case "copy.asmx": lstrInner = CopyService.Invoke(State, lobjCall); break;
                         case "search.asmx":
                         case "spsearch.asmx": lstrInner = SearchService.Invoke(State, lobjCall); break;
-                        default: throw new SpException("No such service: " + pstrService, 404);
+                        default: throw new SpException("No such service: " + pstrService);
                     }
                     string lstrOp = lobjCall.Operation;
                     lstrResult = "<" + lstrOp + "Response xmlns=\"" + lobjCall.Namespace + "\">" + lstrInner + "</" + lstrOp + "Response>";
                 }
                 catch (SpException lobjException)
                 {
-                    if (lobjException.Status == 404)
-                    {
-                        pobjContext.Response.StatusCode = 404;
-                        return;
-                    }
                     lintStatus = 500;
-                    lstrResult = Fault(lnsSoap, lobjException.Message);
+                    lstrResult = Fault(lobjException.Message);
                 }
             }
             pobjContext.Response.StatusCode = lintStatus;
-            Write(pobjContext.Response, (lnsSoap == Soap11 ? "text/xml" : "application/soap+xml") + "; charset=utf-8",
-                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"" + lnsSoap.NamespaceName
-                + "\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><soap:Body>"
+            Write(pobjContext.Response, "text/xml; charset=utf-8",
+                "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\" xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xmlns:xsd=\"http://www.w3.org/2001/XMLSchema\"><soap:Body>"
                 + lstrResult + "</soap:Body></soap:Envelope>");
         }
 
         /// <summary>A SOAP fault as SharePoint sends it: the message in faultstring and in detail/errorstring.</summary>
-        private static string Fault(XNamespace pnsSoap, string pstrMessage)
+        private static string Fault(string pstrMessage)
         {
             string lstrMessage = System.Security.SecurityElement.Escape(pstrMessage);
-            string lstrDetail = "<detail><errorstring xmlns=\"http://schemas.microsoft.com/sharepoint/soap/\">" + lstrMessage + "</errorstring></detail>";
-            if (pnsSoap == Soap11)
-                return "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + lstrMessage + "</faultstring>" + lstrDetail + "</soap:Fault>";
-            return "<soap:Fault><soap:Code><soap:Value>soap:Receiver</soap:Value></soap:Code><soap:Reason><soap:Text xml:lang=\"en\">"
-                + lstrMessage + "</soap:Text></soap:Reason><soap:Detail>" + lstrDetail + "</soap:Detail></soap:Fault>";
+            return "<soap:Fault><faultcode>soap:Server</faultcode><faultstring>" + lstrMessage + "</faultstring><detail><errorstring xmlns=\""
+                + WebsService.Sp.NamespaceName + "\">" + lstrMessage + "</errorstring></detail></soap:Fault>";
         }
 
         /// <summary>The Result element of an operation around already formed XML content.</summary>

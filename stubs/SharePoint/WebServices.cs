@@ -24,7 +24,7 @@ namespace SharePointStandIn
                 case "WebUrlFromPageUrl":
                     return StandInServer.Result(pobjCall, Esc(pobjCall.WebURL(pState.FindWeb(SiteState.ToPath(pobjCall.Text("pageUrl")), out lstrRest))));
             }
-            throw new SpException("Webs.asmx has no operation " + pobjCall.Operation, 404);
+            throw new SpException("Webs.asmx has no operation " + pobjCall.Operation);
         }
 
         /// <summary>A Web node; a web with a norvevik path also carries ows_norvevikURL and, in a collection, its absolute and parent URLs.</summary>
@@ -63,7 +63,7 @@ namespace SharePointStandIn
                 case "GetView":
                     return StandInServer.Result(pobjCall, ViewNode(lList, FindView(lList, pobjCall.Text("viewName")), true));
             }
-            throw new SpException("Views.asmx has no operation " + pobjCall.Operation, 404);
+            throw new SpException("Views.asmx has no operation " + pobjCall.Operation);
         }
 
         public static SpView FindView(SpList pList, string pstrView)
@@ -127,7 +127,7 @@ namespace SharePointStandIn
                     lItem.History.Clear();
                     break;
                 default:
-                    throw new SpException("Versions.asmx has no operation " + pobjCall.Operation, 404);
+                    throw new SpException("Versions.asmx has no operation " + pobjCall.Operation);
             }
             return StandInServer.Result(pobjCall, Results(pobjCall, lList, lItem));
         }
@@ -163,11 +163,11 @@ namespace SharePointStandIn
 
     public static class CopyService
     {
-        /// <summary>CopyIntoItems: stores the stream at each destination URL and sets the fields given.</summary>
+        /// <summary>CopyIntoItems: stores the stream at each destination URL.</summary>
         public static string Invoke(SiteState pState, SoapCall pobjCall)
         {
             if (pobjCall.Operation != "CopyIntoItems")
-                throw new SpException("Copy.asmx has no operation " + pobjCall.Operation, 404);
+                throw new SpException("Copy.asmx has no operation " + pobjCall.Operation);
             byte[] labytContent = Convert.FromBase64String(pobjCall.Text("Stream") ?? string.Empty);
             XElement lxResults = new XElement(pobjCall.Body.Name.Namespace + "Results");
             foreach (XElement lxURL in pobjCall.Param("DestinationUrls").Elements())
@@ -175,17 +175,7 @@ namespace SharePointStandIn
                 XElement lxResult = new XElement(pobjCall.Body.Name.Namespace + "CopyResult", new XAttribute("DestinationUrl", lxURL.Value));
                 try
                 {
-                    SpItem lItem = pState.PutFile(lxURL.Value, null, labytContent);
-                    XElement lxFields = pobjCall.Param("Fields");
-                    if (lxFields != null)
-                    {
-                        foreach (XElement lxField in lxFields.Elements())
-                        {
-                            XAttribute lxName = lxField.Attribute("InternalName");
-                            if (lxName != null)
-                                lItem.Values[lxName.Value] = (string)lxField.Attribute("Value");
-                        }
-                    }
+                    pState.PutFile(lxURL.Value, null, labytContent);
                     lxResult.Add(new XAttribute("ErrorCode", "Success"));
                 }
                 catch (SpException lobjException)
