@@ -391,7 +391,7 @@ namespace SharePointStandIn
         }
 
         /// <summary>Stores a file at a URL, as an HTTP PUT or Copy.asmx does: a new file or a new version.</summary>
-        public SpItem PutFile(string pstrURL, SpWeb pWeb, byte[] pabytContent)
+        public SpItem PutFile(string pstrURL, SpWeb pWeb, byte[] pabytContent, bool pblnFolder = false)
         {
             string lstrInList;
             SpList lList = Locate(pstrURL, pWeb, out lstrInList);
@@ -407,11 +407,11 @@ namespace SharePointStandIn
                 lstrDir = lFolder.Path;
             }
             SpItem lItem = FindItem(lList, lstrInList);
-            if (lItem != null && lItem.IsFolder)
-                throw new SpException("A folder of that name exists.", 409);
+            if (lItem != null && (lItem.IsFolder || pblnFolder))
+                throw new SpException("An item of that name exists.", 409);
             if (lItem == null)
             {
-                lItem = NewItem(lList, lstrDir, lstrInList.Substring(lintSlash + 1), false);
+                lItem = NewItem(lList, lstrDir, lstrInList.Substring(lintSlash + 1), pblnFolder);
                 lItem.Content = pabytContent;
                 return lItem;
             }

@@ -113,7 +113,7 @@ namespace SharePointStandIn
                 int lintVti = lstrPath.IndexOf("/_vti_bin/", StringComparison.OrdinalIgnoreCase);
                 if (pobjContext.Request.HttpMethod == "POST" && lintVti >= 0)
                     HandleSoap(pobjContext, lstrPath.Substring(0, lintVti), lstrPath.Substring(lintVti + 10));
-                else if (pobjContext.Request.HttpMethod == "PUT" || pobjContext.Request.HttpMethod == "GET")
+                else if (pobjContext.Request.HttpMethod == "PUT" || pobjContext.Request.HttpMethod == "GET" || pobjContext.Request.HttpMethod == "MKCOL")
                     HandleFile(pobjContext);
                 else
                     lobjResponse.StatusCode = 405;
@@ -145,6 +145,12 @@ namespace SharePointStandIn
                         lobjRequest.InputStream.CopyTo(lobjBody);
                         SpItem lItem = State.PutFile(lstrURL, null, lobjBody.ToArray());
                         pobjContext.Response.StatusCode = lItem.History.Count == 0 && lItem.HiddenVersion == 1 ? 201 : 200;
+                    }
+                    else if (lobjRequest.HttpMethod == "MKCOL")
+                    {
+                        // A new folder (AddFolder in the side panel).
+                        State.PutFile(lstrURL, null, null, true);
+                        pobjContext.Response.StatusCode = 201;
                     }
                     else
                     {
