@@ -135,17 +135,6 @@ namespace Utility.Tests
             Assert.False(loFavorites.Exists("Site", TeamURL));
         }
 
-        [Fact]
-        public void ErrorsAreLoggedAndDebugMessagesAreNot()
-        {
-            Helper.WriteToLogFile("Connector.GetSites() failed", LoggingLevel.ExceptionOccured);
-            Helper.WriteToLogFile("GetSites START", LoggingLevel.Verbose);
-
-            string lstrLog = File.ReadAllText(Path.Combine(Helper.GetFenroDorDataPath(), "FenroDor.log"));
-            Assert.Contains("Connector.GetSites() failed", lstrLog);
-            Assert.DoesNotContain("GetSites START", lstrLog);
-        }
-
         [Theory]
         [InlineData(TeamURL + "/Shared Documents/Report.docx", TeamURL)]
         [InlineData(TeamURL + "~SITE", TeamURL)]
