@@ -325,8 +325,8 @@ namespace WelleRen
         {
             this.ribbon.Invalidate();
             Outlook.Inspector inspector = control.Context as Outlook.Inspector;
-            // Same test as ReadMailButtonState, including the MailItem check.
-            if (inspector != null && inspector.CurrentItem is Outlook.MailItem)
+            // Same test as ReadMailButtonState, for an appointment window.
+            if (inspector != null && inspector.CurrentItem is Outlook.AppointmentItem)
             {
                 InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
                 WindowsHost Host = inspectorWrapper.TaskPane.Control as WindowsHost;
