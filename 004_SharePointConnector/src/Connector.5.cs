@@ -30,11 +30,7 @@ namespace SharePointConnector
         public static bool? DeleteFile(string pstrSiteURL, string pstrFileURL, string pstrItemID, string pstrLogin, string pstrPassword, string pstrDomain, out string pstrError)
         {
             bool? lbResult = null;
-            string lstrListName, lstrFolderPath = string.Empty;
-            XmlNode loResults;
             DateTime StartDate;
-            WSLists.Lists lservice = null;
-            string lstrSiteURL = string.Empty;
 
             pstrError = string.Empty;
             try
@@ -42,44 +38,8 @@ namespace SharePointConnector
                 Helper.WriteToLogFile(pstrSiteURL + " DeleteFile call START : " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.Production);
                 StartDate = DateTime.Now;
 
-                lstrSiteURL = GetSiteURL(pstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
-                lservice = GetListsServiceClient(lstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
-
-                pstrFileURL = pstrFileURL.Replace("%20", " ");
-                lstrListName = GetListNameFromURL(lstrSiteURL, pstrFileURL, out lstrFolderPath);
-
-                // The server knows the file under the internal library name.
-                if (mstrInternalDocLibName != string.Empty)
-                {
-                    pstrFileURL = pstrFileURL.ToLower().Replace(lstrListName.ToLower(), mstrInternalDocLibName.ToLower());
-                }
-
-                string lstrNorvevikURL = URLLookUpDictionary.GetNorvevikURL(pstrFileURL);
-                if (lstrNorvevikURL != string.Empty)
-                {
-                    pstrFileURL = lstrNorvevikURL;
-                }
-
                 // A document or folder is deleted by its ID together with its FileRef.
-                XmlElement loBatchElement = CreateBatch("<Method ID='1' Cmd='Delete'>" +
-                    "<Field Name='ID'>" + SecurityElement.Escape(pstrItemID) + "</Field>" +
-                    "<Field Name='FileRef'>" + SecurityElement.Escape(pstrFileURL) + "</Field>" +
-                    "</Method>");
-
-                try
-                {
-                    lservice.Timeout = System.Int32.MaxValue;
-                    lservice.PreAuthenticate = true;
-                    loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
-                }
-                catch
-                {
-                    lservice.Timeout = System.Int32.MaxValue;
-                    lservice.PreAuthenticate = true;
-                    loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
-                }
-
-                pstrError = GetBatchError(loResults);
+                pstrError = UpdateItem(pstrSiteURL, pstrFileURL, pstrItemID, "Delete", string.Empty, pstrLogin, pstrPassword, pstrDomain);
                 lbResult = pstrError == string.Empty;
 
                 Helper.WriteToLogFile(pstrSiteURL + " DeleteFile END : " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.Production);
@@ -207,12 +167,8 @@ namespace SharePointConnector
         /// <remarks>No Remarks.</remarks>
         public static void UpdateFile(string pstrSiteURL, string pstrFileURL, string pstrItemID, DataTable pdtFields, string pstrLogin, string pstrPassword, string pstrDomain, out string pstrError)
         {
-            string lstrListName, lstrFolderPath = string.Empty;
-            string lstrInnerXML;
-            XmlNode loResults;
+            string lstrFieldsXML = string.Empty;
             DateTime StartDate;
-            WSLists.Lists lservice = null;
-            string lstrSiteURL = string.Empty;
 
             pstrError = string.Empty;
             try
@@ -220,52 +176,16 @@ namespace SharePointConnector
                 Helper.WriteToLogFile(pstrSiteURL + " UpdateFile call START : " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.Production);
                 StartDate = DateTime.Now;
 
-                lstrSiteURL = GetSiteURL(pstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
-                lservice = GetListsServiceClient(lstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
-
-                pstrFileURL = pstrFileURL.Replace("%20", " ");
-                lstrListName = GetListNameFromURL(lstrSiteURL, pstrFileURL, out lstrFolderPath);
-
-                if (mstrInternalDocLibName != string.Empty)
-                {
-                    pstrFileURL = pstrFileURL.ToLower().Replace(lstrListName.ToLower(), mstrInternalDocLibName.ToLower());
-                }
-
-                string lstrNorvevikURL = URLLookUpDictionary.GetNorvevikURL(pstrFileURL);
-                if (lstrNorvevikURL != string.Empty)
-                {
-                    pstrFileURL = lstrNorvevikURL;
-                }
-
-                lstrInnerXML = "<Method ID='1' Cmd='Update'>" +
-                    "<Field Name='ID'>" + SecurityElement.Escape(pstrItemID) + "</Field>" +
-                    "<Field Name='FileRef'>" + SecurityElement.Escape(pstrFileURL) + "</Field>";
                 // Only the properties the user can edit are sent, each under its internal name.
                 foreach (DataRow ldrField in pdtFields.Rows)
                 {
                     if (ldrField["ReadOnly"].ToString().Trim().ToUpper() != "TRUE" && ldrField["SPActualName"].ToString().Trim() != string.Empty)
                     {
-                        lstrInnerXML += "<Field Name='" + SecurityElement.Escape(ldrField["SPActualName"].ToString().Trim()) + "'>" +
+                        lstrFieldsXML += "<Field Name='" + SecurityElement.Escape(ldrField["SPActualName"].ToString().Trim()) + "'>" +
                             SecurityElement.Escape(ldrField["Value"].ToString()) + "</Field>";
                     }
                 }
-                lstrInnerXML += "</Method>";
-                XmlElement loBatchElement = CreateBatch(lstrInnerXML);
-
-                try
-                {
-                    lservice.Timeout = System.Int32.MaxValue;
-                    lservice.PreAuthenticate = true;
-                    loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
-                }
-                catch
-                {
-                    lservice.Timeout = System.Int32.MaxValue;
-                    lservice.PreAuthenticate = true;
-                    loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
-                }
-
-                pstrError = GetBatchError(loResults);
+                pstrError = UpdateItem(pstrSiteURL, pstrFileURL, pstrItemID, "Update", lstrFieldsXML, pstrLogin, pstrPassword, pstrDomain);
 
                 Helper.WriteToLogFile(pstrSiteURL + " UpdateFile END : " + DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.Production);
                 DateTime EndDate = DateTime.Now;
@@ -554,6 +474,54 @@ namespace SharePointConnector
         #endregion
 
         #region Batch Helpers
+        /// <summary>
+        /// Sends one method (Delete or Update) for an item of a library, with its ID, its FileRef
+        /// and the given fields, and returns the server's error text, empty when it was done. The
+        /// file URL is rewritten as the server knows it: the internal library name, then the
+        /// norvevik URL where there is one.
+        /// </summary>
+        private static string UpdateItem(string pstrSiteURL, string pstrFileURL, string pstrItemID, string pstrCmd, string pstrFieldsXML, string pstrLogin, string pstrPassword, string pstrDomain)
+        {
+            string lstrListName, lstrFolderPath = string.Empty;
+            XmlNode loResults;
+
+            string lstrSiteURL = GetSiteURL(pstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
+            WSLists.Lists lservice = GetListsServiceClient(lstrSiteURL, pstrLogin, pstrPassword, pstrDomain);
+
+            pstrFileURL = pstrFileURL.Replace("%20", " ");
+            lstrListName = GetListNameFromURL(lstrSiteURL, pstrFileURL, out lstrFolderPath);
+
+            if (mstrInternalDocLibName != string.Empty)
+            {
+                pstrFileURL = pstrFileURL.ToLower().Replace(lstrListName.ToLower(), mstrInternalDocLibName.ToLower());
+            }
+
+            string lstrNorvevikURL = URLLookUpDictionary.GetNorvevikURL(pstrFileURL);
+            if (lstrNorvevikURL != string.Empty)
+            {
+                pstrFileURL = lstrNorvevikURL;
+            }
+
+            XmlElement loBatchElement = CreateBatch("<Method ID='1' Cmd='" + pstrCmd + "'>" +
+                "<Field Name='ID'>" + SecurityElement.Escape(pstrItemID) + "</Field>" +
+                "<Field Name='FileRef'>" + SecurityElement.Escape(pstrFileURL) + "</Field>" +
+                pstrFieldsXML + "</Method>");
+
+            try
+            {
+                lservice.Timeout = System.Int32.MaxValue;
+                lservice.PreAuthenticate = true;
+                loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
+            }
+            catch
+            {
+                lservice.Timeout = System.Int32.MaxValue;
+                lservice.PreAuthenticate = true;
+                loResults = lservice.UpdateListItems(lstrListName, loBatchElement);
+            }
+            return GetBatchError(loResults);
+        }
+
         /// <summary>
         /// Creates an UpdateListItems batch that goes on after an error, holding the given methods.
         /// </summary>
