@@ -131,39 +131,6 @@ namespace ConnectorUI
             btnTestConn.IsEnabled = lblnEnable;
         }
 
-        /// <summary>
-        /// Show Message Box as per 'Symbol'
-        /// </summary>
-        /// <param name="pstrMessageAsPerAction">Receives value from 'Symbol' on each MessageBox</param>
-        private void ErrorMessage(string pstrMessageAsPerAction)
-        {
-            try
-            {
-                if (pstrMessageAsPerAction == "TestConnection")
-                {
-                    ConnectorHelper.ShowMessage("The test connection was successful.", "Test Connection", "OK", "GreenCheckMark");
-                }
-
-                if (pstrMessageAsPerAction == "DuplicateSite")
-                {
-                    ConnectorHelper.ShowMessage("This site already exists.", "Duplicate Site", "OK", "Error");
-                }
-
-                if (pstrMessageAsPerAction == "InvalidSiteURL")
-                {
-                    ConnectorHelper.ShowMessage("Please enter a valid site URL.", "Invalid Site URL", "OK", "Error");
-                }
-
-                if (pstrMessageAsPerAction == "CREDENTIAL")
-                {
-                    ConnectorHelper.ShowMessage(String.Format("Unable to connect to site '{0}'. ", txtSharePointURL.Text) + "\nPlease check:\n  a. The URL for the site is correct. \n  b. The appropriate authentication method is chosen. \n  c. Your username and password are correct (and Caps Lock is off).", "Unable to Connect", "OK", "Error");
-                }
-            }
-            catch (Exception ex)
-            {
-                Helper.WriteToLogFile("AddNewSite.ErrorMessage" + ex.Message, LoggingLevel.ExceptionLog);
-            }
-        }
         #endregion
 
         #region Events
@@ -220,14 +187,14 @@ namespace ConnectorUI
             {
                 if (!lstrSiteURL.ToLower().StartsWith("http://") && !lstrSiteURL.ToLower().StartsWith("https://"))
                 {
-                    ErrorMessage("InvalidSiteURL");
+                    EditSite.ErrorMessage("InvalidSiteURL", txtSharePointURL.Text);
                     txtSharePointURL.Focus();
                     return;
                 }
 
                 if (loobjSharePointSites.IsExists(lstrSiteURL, txtUserName.Text))
                 {
-                    ErrorMessage("DuplicateSite");
+                    EditSite.ErrorMessage("DuplicateSite", txtSharePointURL.Text);
                     txtSharePointURL.Focus();
                     return;
                 }
@@ -263,7 +230,7 @@ namespace ConnectorUI
                 else
                 {
                     this.Cursor = Cursors.Arrow;
-                    ErrorMessage("CREDENTIAL");
+                    EditSite.ErrorMessage("CREDENTIAL", txtSharePointURL.Text);
                     txtSharePointURL.Focus();
                 }
             }
@@ -287,7 +254,7 @@ namespace ConnectorUI
                 this.Cursor = Cursors.Wait;
                 bool lblnSite = ValidateSite(out lstrSiteName);
                 this.Cursor = Cursors.Arrow;
-                ErrorMessage(lblnSite ? "TestConnection" : "CREDENTIAL");
+                EditSite.ErrorMessage(lblnSite ? "TestConnection" : "CREDENTIAL", txtSharePointURL.Text);
                 txtSharePointURL.Focus();
             }
             catch (Exception ex)

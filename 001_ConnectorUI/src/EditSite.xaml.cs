@@ -278,7 +278,7 @@ namespace ConnectorUI
                 if (blnSites)
                 {
                     txtSharePointURL.Focus();
-                    ErrorMessage("TestConnection");
+                    ErrorMessage("TestConnection", txtSharePointURL.Text);
                     this.btnOk.IsEnabled = true;
                     this.btnCancel.IsEnabled = true;
                     this.btnTestConn.IsEnabled = true;
@@ -286,7 +286,7 @@ namespace ConnectorUI
                 }
                 else
                 {
-                    ErrorMessage("CREDENTIAL");
+                    ErrorMessage("CREDENTIAL", txtSharePointURL.Text);
                     txtSharePointURL.Focus();
                     this.btnCancel.IsEnabled = true;
                     this.btnTestConn.IsEnabled = true;
@@ -305,10 +305,11 @@ namespace ConnectorUI
         /// Show Message Box as per 'Symbol'
         /// </summary>
         /// <param name="pstrMessageAsPerAction">Receives value from 'Symbol' on each MessageBox</param>
-        private void ErrorMessage(string pstrMessageAsPerAction)
+        /// <param name="pstrSiteURL">The site URL the CREDENTIAL message names</param>
+        internal static void ErrorMessage(string pstrMessageAsPerAction, string pstrSiteURL)
         {
             // Keys are compared exactly and case-sensitively, and an unknown key shows nothing.
-            // This window passes only "TestConnection" and "CREDENTIAL".
+            // This window passes only "TestConnection" and "CREDENTIAL"; AddNewSite also uses it.
             try
             {
                 if (pstrMessageAsPerAction == "MissingSiteURL")
@@ -333,7 +334,7 @@ namespace ConnectorUI
 
                 if (pstrMessageAsPerAction == "CREDENTIAL")
                 {
-                    ConnectorHelper.ShowMessage(String.Format("Unable to connect to site '{0}'. ", txtSharePointURL.Text) + "\nPlease check:\n  a. The URL for the site is correct. \n  b. The appropriate authentication method is chosen. \n  c. Your username and password are correct (and Caps Lock is off).", "Unable to Connect", "OK", "Error");
+                    ConnectorHelper.ShowMessage(String.Format("Unable to connect to site '{0}'. ", pstrSiteURL) + "\nPlease check:\n  a. The URL for the site is correct. \n  b. The appropriate authentication method is chosen. \n  c. Your username and password are correct (and Caps Lock is off).", "Unable to Connect", "OK", "Error");
                 }
 
             }
