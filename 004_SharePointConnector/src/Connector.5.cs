@@ -208,7 +208,7 @@ namespace SharePointConnector
         /// <param name="pstrLogin">The pstr login.</param>
         /// <param name="pstrPassword">The pstr password.</param>
         /// <param name="pstrDomain">The pstr domain.</param>
-        /// <returns>A view with each file's URL, or null when the call fails.</returns>
+        /// <returns>A view of the files with the listing's columns, or null when the call fails.</returns>
         /// <remarks>No Remarks.</remarks>
         public static DataView MyCheckedOutFiles(string pstrSiteURL, string pstrFolderURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
@@ -231,7 +231,8 @@ namespace SharePointConnector
 
                 // The server matches CheckoutUser against the user the request signs in as.
                 XmlNode loNodeQuery = CreateNode("Query", "<Where><Eq><FieldRef Name='CheckoutUser' LookupId='TRUE'/><Value Type='Integer'><UserID Type='Integer'/></Value></Eq></Where>");
-                XmlNode loNodeViewFields = CreateNode("ViewFields", "<FieldRef Name='EncodedAbsUrl'/><FieldRef Name='CheckoutUser'/>");
+                // The side panel shows these rows in the listing's place, so they carry the listing's fields.
+                XmlNode loNodeViewFields = CreateNode("ViewFields", string.Empty);
                 XmlNode loNodeQueryOptions = CreateNode("QueryOptions", string.Empty);
 
                 lstrListName = GetListNameFromURL(lstrSiteURL, pstrFolderURL, out lstrFolderPath);

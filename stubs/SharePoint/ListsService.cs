@@ -1,5 +1,5 @@
 // Stand-in for SharePoint's Lists.asmx: list collection, list items (rs:data/z:row rows with ows_
-// attributes, filtered by the CAML query, folder and scope given), changes since a change token,
+// attributes, filtered by the CAML query, folder and scope given, limited to the ViewFields named), changes since a change token,
 // check-out/check-in, content approval through UpdateListItems, and content types.
 namespace SharePointStandIn
 {
@@ -227,8 +227,11 @@ namespace SharePointStandIn
             }
             lItems = lItems.Take(lintLimit).ToList();
 
+            XElement lxFields = pobjCall.Node("viewFields");
+            string[] larrFields = lxFields == null ? new string[0] : lxFields.Elements().Where(e => e.Name.LocalName == "FieldRef")
+                .Select(e => "ows_" + System.Xml.XmlConvert.EncodeLocalName((string)e.Attribute("Name"))).ToArray();
             XElement lxData = new XElement(Rs + "data", new XAttribute("ItemCount", lItems.Count),
-                lItems.Select(p => Row(pState, pobjCall, p.Key, p.Value, lblnUtc, !pblnChanges || lblnFollowed)));
+                lItems.Select(p => OnlyFields(Row(pState, pobjCall, p.Key, p.Value, lblnUtc, !pblnChanges || lblnFollowed), larrFields)));
             XElement lxItems = new XElement(Sp + "listitems",
                 new XAttribute(XNamespace.Xmlns + "s", "uuid:BDC6E3F0-6DA3-11d1-A2A3-00AA00C14882"),
                 new XAttribute(XNamespace.Xmlns + "dt", "uuid:C2F41010-65B3-11d1-A29F-00AA00C14882"),
@@ -244,6 +247,17 @@ namespace SharePointStandIn
                     .Select(c => new XElement(Sp + "Id", new XAttribute("ChangeType", "Delete"), new XAttribute("UniqueId", "{" + c.Item.UniqueId + "}"), c.Item.Id)));
             lxItems.Add(new XText("\n"), lxChanges, new XText("\n"), lxData, new XText("\n"));
             return lxItems;
+        }
+
+        /// <summary>The fields SharePoint returns in each row whatever the ViewFields name.</summary>
+        private static readonly string[] AlwaysFields = { "ows_ID", "ows_UniqueId", "ows_FileRef", "ows_FileLeafRef", "ows_FSObjType", "ows_Modified", "ows_owshiddenversion", "ows__ModerationStatus", "ows__Level" };
+
+        /// <summary>A row with only the fields the ViewFields name, besides those always returned; all of them when none is named.</summary>
+        private static XElement OnlyFields(XElement pxRow, string[] parrFields)
+        {
+            if (parrFields.Length > 0)
+                pxRow.Attributes().Where(a => !parrFields.Contains(a.Name.LocalName) && !AlwaysFields.Contains(a.Name.LocalName)).Remove();
+            return pxRow;
         }
 
         /// <summary>Scope "" or "None": the folder's own children; "RecursiveAll": everything under it; "Recursive": the files under it.</summary>
@@ -337,6 +351,8 @@ namespace SharePointStandIn
                 new XAttribute("ows_Author", "1;#" + pItem.Author),
                 new XAttribute("ows_Editor", "1;#" + pItem.Editor),
                 new XAttribute("ows_CheckedOutUserId", lstrPrefix + (pItem.CheckedOutBy == null ? string.Empty : "1")),
+                new XAttribute("ows_CheckedOutTitle", lstrPrefix + pItem.CheckedOutBy),
+                new XAttribute("ows_LinkCheckedOutTitle", lstrPrefix + pItem.CheckedOutBy),
                 new XAttribute("ows__Level", pItem.CheckedOutBy != null ? "255" : pItem.Minor > 0 ? "2" : "1"),
                 new XAttribute("ows__UIVersionString", pItem.Label),
                 new XAttribute("ows_owshiddenversion", pItem.HiddenVersion),

@@ -85,6 +85,12 @@ namespace SharePointConnector.Tests
 
             Assert.Equal(new[] { Site + "/Docs/a.txt", Site + "/Docs/Reports/b.txt" }, ldv.Cast<DataRowView>().Select(r => r["URL"]).OrderBy(u => u));
             Assert.Equal(0, Connector.MyCheckedOutFiles(Site, Site + "/Approvals", User, Password, Domain).Count);
+            // The side panel shows the listing's rows in a copy of this view's columns, and reads the
+            // check-out titles ("id;#name") of the listing's rows before a check-in or discard.
+            DataTable ldtListing = Connector.GetListItems(Site, Site + "/Docs", User, Password, Domain);
+            Assert.Empty(ldtListing.Columns.Cast<DataColumn>().Select(c => c.ColumnName).Except(new[] { "Internal URL" }).Where(c => !ldv.Table.Columns.Contains(c)));
+            Assert.Equal(new[] { "a.txt:" + User + ":" + User, "free.txt::" }, ldtListing.Rows.Cast<DataRow>().Where(r => r[" "].ToString() != "Folder")
+                .Select(r => r["Title"] + ":" + r["ows_CheckedOutTitle"].ToString().Split('#')[1] + ":" + r["ows_LinkCheckedOutTitle"].ToString().Split('#')[1]).OrderBy(t => t));
         }
 
         [Fact]
