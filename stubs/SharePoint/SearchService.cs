@@ -92,7 +92,7 @@ namespace SharePointStandIn
                 case "RANK": return typeof(int);
                 case "WRITE": return typeof(DateTime);
                 case "ISDOCUMENT": return typeof(bool);
-                case "AUTHOR": return pstrColumn == "Author" ? typeof(string[]) : typeof(string);
+                case "AUTHOR": return typeof(string[]);
             }
             return typeof(string);
         }
@@ -108,7 +108,7 @@ namespace SharePointStandIn
                 case "RANK": return 1000;
                 case "TITLE": return pItem.Values.TryGetValue("Title", out lstrTitle) && !string.IsNullOrEmpty(lstrTitle) ? lstrTitle : lintDot < 0 ? pItem.Name : pItem.Name.Substring(0, lintDot);
                 case "FILENAME": return pItem.Name;
-                case "AUTHOR": return pstrColumn == "Author" ? (object)new[] { pItem.Author } : pItem.Author;
+                case "AUTHOR": return new[] { pItem.Author };
                 case "SIZE": return (long)pItem.Content.Length;
                 case "PATH":
                 case "URL": return lstrURL;

@@ -54,6 +54,8 @@ namespace SharePointConnector.Tests
             DataTable ldt = pfnSearch(Site, pstrTerm, User, Password, Domain);
 
             Assert.Equal(new[] { Site + "/Docs/Reports/budget.txt" }, ldt.Rows.Cast<DataRow>().Select(r => r["Path"]));
+            // The side panel reads Author as the multi-valued property search returns.
+            Assert.Equal(new[] { User }, (string[])ldt.Rows[0]["Author"]);
         }
     }
 }
