@@ -171,6 +171,8 @@ namespace ConnectorUI
         private void adnewsite_SubmitClicked(object sender, EventArgs e)
         {
             // Submitting the add dialog applies the changes at once, with no separate Apply step.
+            // The dialog is still open here, so the list is refilled from the saved sites first.
+            FillListView();
             btnApply_Click(null, null);
         }
 
