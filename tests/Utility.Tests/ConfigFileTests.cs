@@ -135,6 +135,12 @@ namespace Utility.Tests
             Assert.False(loFavorites.Exists("Site", TeamURL));
         }
 
+        [Fact]
+        public void TheShippedVersionFileGivesTheInstalledVersion()
+        {
+            Assert.NotEqual(string.Empty, new MOCVersionConfiguration().moMocVersionConfigOldData.MOCVersion.VersionNumber);
+        }
+
         [Theory]
         [InlineData(TeamURL + "/Shared Documents/Report.docx", TeamURL)]
         [InlineData(TeamURL + "~SITE", TeamURL)]
