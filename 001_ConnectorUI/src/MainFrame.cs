@@ -553,6 +553,10 @@ namespace ConnectorUI
 
                 workerOnSiteSelectionChanged = new BackgroundWorker();
                 workerOnSiteSelectionChanged.DoWork += new DoWorkEventHandler(workerOnSiteSelectionChanged_DoWork);
+                // Only a loaded frame is registered, and only once, as Loaded fires again when the
+                // pane is shown again. WindowsHost_Disposed removes it.
+                if (!lstActiveMainFrame.Contains(this))
+                    lstActiveMainFrame.Add(this);
 
                 this.btnPrev.IsEnabled = false;
                 this.btnNext.IsEnabled = false;

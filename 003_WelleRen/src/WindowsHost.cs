@@ -82,7 +82,6 @@ namespace WelleRen
             try
             {
                 InitializeComponent();
-                MainFrame.lstActiveMainFrame.Add(mainFrame1);
                 PanelState = new PanelState();
                 mainFrame1.inboxAttachmentCount = Globals.ThisAddIn.inboxAttachmentCount;
                 Utility.CurrentAssembly.AssemblyName = Globals.ThisAddIn.assemblyName;
@@ -98,7 +97,6 @@ namespace WelleRen
         public WindowsHost(PanelState poPanelState)
         {
             InitializeComponent();
-            MainFrame.lstActiveMainFrame.Add(mainFrame1);
             this.PanelState = poPanelState;
             mainFrame1.inboxAttachmentCount = Globals.ThisAddIn.inboxAttachmentCount;
         }
