@@ -229,12 +229,13 @@ namespace WelleRen
 
         /// <summary>
         /// This method is used to save the mail's attachments to SharePoint from the save button:
-        /// the mail of the clicked window, or the mail selected in the main window.
+        /// the mail ReadSaveToAttachmentButtonState enabled it for: the active item window's, or with
+        /// no item window the mail selected in the main window.
         /// </summary>
         /// <param name="control">IRibbonUI</param>
         public void OnSaveMailClick(Office.IRibbonControl control)
         {
-            Outlook.Inspector inspector = control.Context as Outlook.Inspector;
+            Outlook.Inspector inspector = Globals.ThisAddIn.Application.ActiveInspector();
             Outlook.MailItem item = inspector != null ? inspector.CurrentItem as Outlook.MailItem : Globals.ThisAddIn.currentMailItem;
             ConnectorUI.SaveToSharePoint saveWindow = new ConnectorUI.SaveToSharePoint(item, !item.Sent);
             saveWindow.MainFrameControl = Globals.ThisAddIn.moWindowsHost.mainFrame1;
