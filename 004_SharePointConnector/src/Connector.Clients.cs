@@ -72,7 +72,7 @@ namespace SharePointConnector
         private static WSLists.Lists GetListsServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSLists.Lists lservice = new WSLists.Lists();
-            SetServiceClient(lservice, pstrSiteURL, "Lists.asmx", Constants.LIST_TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "Lists.asmx", Constants.LIST_TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -83,12 +83,12 @@ namespace SharePointConnector
         /// <param name="pstrLogin">The PSTR login.</param>
         /// <param name="pstrPassword">The PSTR password.</param>
         /// <param name="pstrDomain">The PSTR domain.</param>
-        /// <param name="authorizationKey">The sign-in mode of a site not yet saved, "BrowserAuthentication" or "WindowsCredentials"; null for a saved site.</param>
+        /// <param name="authorizationKey">The sign-in mode of a site not yet saved, or null; with no login the browser's cookie goes along whenever it is held, whatever the mode.</param>
         /// <returns></returns>
         private static WSWebs.Webs GetWebsServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain, string authorizationKey)
         {
             WSWebs.Webs lservice = new WSWebs.Webs();
-            SetServiceClient(lservice, pstrSiteURL, "Webs.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain, authorizationKey);
+            SetServiceClient(lservice, pstrSiteURL, "Webs.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -98,7 +98,7 @@ namespace SharePointConnector
         private static WSVersions.Versions GetVersionsServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSVersions.Versions lservice = new WSVersions.Versions();
-            SetServiceClient(lservice, pstrSiteURL, "Versions.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "Versions.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -108,7 +108,7 @@ namespace SharePointConnector
         private static WSViews.Views GetViewServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSViews.Views lservice = new WSViews.Views();
-            SetServiceClient(lservice, pstrSiteURL, "Views.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "Views.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -118,7 +118,7 @@ namespace SharePointConnector
         private static WSCopy.Copy GetCopyServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSCopy.Copy lservice = new WSCopy.Copy();
-            SetServiceClient(lservice, pstrSiteURL, "Copy.asmx", Constants.COPY_TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "Copy.asmx", Constants.COPY_TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -128,7 +128,7 @@ namespace SharePointConnector
         private static WSSearch.QueryService GetSearchServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSSearch.QueryService lservice = new WSSearch.QueryService();
-            SetServiceClient(lservice, pstrSiteURL, "search.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "search.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
@@ -138,19 +138,25 @@ namespace SharePointConnector
         private static WSSP10Search.QueryService GetSP10SearchServiceClient(string pstrSiteURL, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             WSSP10Search.QueryService lservice = new WSSP10Search.QueryService();
-            SetServiceClient(lservice, pstrSiteURL, "spsearch.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain, null);
+            SetServiceClient(lservice, pstrSiteURL, "spsearch.asmx", Constants.TIME_OUT, pstrLogin, pstrPassword, pstrDomain);
             return lservice;
         }
 
         /// <summary>
-        /// Points a client at the site's _vti_bin service and signs it in the way the upload does:
+        /// Points a client at the site's _vti_bin service, through the saved proxy, and signs it in:
         /// a login gives network credentials; otherwise the Windows credentials, with the browser's
-        /// FedAuth cookie when the site signs in through the browser.
+        /// FedAuth cookie whenever the browser holds one for the URL, so that a site signing in
+        /// through the browser is reached the same way before and after it is saved.
         /// </summary>
-        private static void SetServiceClient(SoapHttpClientProtocol pobjService, string pstrSiteURL, string pstrServiceName, int pintTimeOut, string pstrLogin, string pstrPassword, string pstrDomain, string pstrAuthorizationKey)
+        private static void SetServiceClient(SoapHttpClientProtocol pobjService, string pstrSiteURL, string pstrServiceName, int pintTimeOut, string pstrLogin, string pstrPassword, string pstrDomain)
         {
             pobjService.Url = pstrSiteURL.TrimEnd('/') + "/_vti_bin/" + pstrServiceName;
             pobjService.Timeout = pintTimeOut;
+            IWebProxy lobjProxy = SavedProxy.Get();
+            if (lobjProxy != null)
+            {
+                pobjService.Proxy = lobjProxy;
+            }
 
             if (!string.IsNullOrEmpty(pstrLogin))
             {
@@ -158,27 +164,11 @@ namespace SharePointConnector
             }
             else
             {
-                // A saved site that has an authentication key signs in through the browser.
-                if (pstrAuthorizationKey == null)
-                {
-                    SharePointSites siteNames = new SharePointSites();
-                    foreach (Site site in siteNames.Sites)
-                    {
-                        if (pstrSiteURL.Contains(site.URL))
-                        {
-                            if (site.AuthenticationKey != string.Empty)
-                            {
-                                pstrAuthorizationKey = Constants.BROWSERAUTHENTICATION;
-                            }
-                            break;
-                        }
-                    }
-                }
-
                 pobjService.Credentials = CredentialCache.DefaultCredentials;
-                if (pstrAuthorizationKey == Constants.BROWSERAUTHENTICATION)
+                CookieContainer lobjCookies = ExtractCookieContainerFromUrl(pstrSiteURL, Constants.FedAuthCookie);
+                if (lobjCookies != null)
                 {
-                    pobjService.CookieContainer = ExtractCookieContainerFromUrl(pstrSiteURL, Constants.FedAuthCookie);
+                    pobjService.CookieContainer = lobjCookies;
                 }
             }
         }

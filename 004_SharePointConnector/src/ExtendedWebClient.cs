@@ -7,8 +7,8 @@ namespace SharePointConnector
     #endregion Using Directives...
 
     /// <summary>
-    /// A WebClient that sends the given cookies (a browser sign-in) and applies its own time-out
-    /// to each request.
+    /// A WebClient that sends the given cookies (a browser sign-in), goes through the saved proxy
+    /// and applies its own time-out to each request.
     /// </summary>
     public class ExtendedWebClient : WebClient
     {
@@ -31,6 +31,11 @@ namespace SharePointConnector
         {
             WebRequest lobjRequest = base.GetWebRequest(address);
             lobjRequest.Timeout = this.Timeout;
+            IWebProxy lobjProxy = SavedProxy.Get();
+            if (lobjProxy != null)
+            {
+                lobjRequest.Proxy = lobjProxy;
+            }
             HttpWebRequest lobjHttpRequest = lobjRequest as HttpWebRequest;
             if (lobjHttpRequest != null && this._container != null)
             {

@@ -1,3 +1,7 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using Utility;
 using Xunit;
 
 namespace SharePointConnector.Tests
@@ -25,6 +29,35 @@ namespace SharePointConnector.Tests
 
             Assert.Equal("The request failed with HTTP status 401: Unauthorized", lstrURL);
             Assert.Equal(string.Empty, lstrTitle);
+        }
+
+        [Fact]
+        public void ValidateSite_GoesThroughSavedManualProxy_SaveForNoProxyHosts()
+        {
+            string lstrURL, lstrTitle;
+            TcpListener lobjPort = new TcpListener(IPAddress.Loopback, 0);
+            lobjPort.Start();
+            int lintDeadPort = ((IPEndPoint)lobjPort.LocalEndpoint).Port;
+            lobjPort.Stop();
+            try
+            {
+                SaveProxy("ManualSetting", lintDeadPort, string.Empty);
+                Assert.False(Connector.ValidateSite(Site, User, Password, Domain, out lstrURL, out lstrTitle));
+
+                SaveProxy("ManualSetting", lintDeadPort, "other.invalid;" + new Uri(Site).Host);
+                Assert.True(Connector.ValidateSite(Site, User, Password, Domain, out lstrURL, out lstrTitle));
+            }
+            finally
+            {
+                SaveProxy("WindowsSetting", 0, string.Empty);
+            }
+        }
+
+        /// <summary>Saves the proxy choice as the proxy settings window does, with the proxy on this machine.</summary>
+        private static void SaveProxy(string pstrSetting, int pintPort, string pstrNoProxyHost)
+        {
+            Assert.True(new DocumentConfiguration().Add("ProxySetting", false, false, false, false, false, 0, pstrSetting, IPAddress.Loopback.ToString(), pintPort, false,
+                string.Empty, string.Empty, string.Empty, 0, string.Empty, 0, pstrNoProxyHost, string.Empty));
         }
 
         [Fact]
