@@ -614,7 +614,8 @@ namespace ConnectorUI
             {
                 if (SidePanel.NetStatus())
                 {
-                    this.mstrSites = lobjSharePointSites.FillSiteCombo();
+                    // In the combo's Rank order, as the combo index below looks it up.
+                    this.mstrSites = lobjSharePointSites.FillSiteCombo().OrderBy(site => site.Rank).ToList();
                     SidePanelControl.mstrSelectedItem = string.Empty;
                     SitesCollection = lobjSharePointSites.Sites;
                     // When an Add Account dialog was cancelled, the selection reset that follows
