@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using Utility;
 using Xunit;
 
@@ -35,10 +34,7 @@ namespace SharePointConnector.Tests
         public void ValidateSite_GoesThroughSavedManualProxy_SaveForNoProxyHosts()
         {
             string lstrURL, lstrTitle;
-            TcpListener lobjPort = new TcpListener(IPAddress.Loopback, 0);
-            lobjPort.Start();
-            int lintDeadPort = ((IPEndPoint)lobjPort.LocalEndpoint).Port;
-            lobjPort.Stop();
+            int lintDeadPort = FreePort();
             try
             {
                 SaveProxy("ManualSetting", lintDeadPort, string.Empty);

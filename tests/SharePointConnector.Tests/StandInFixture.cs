@@ -47,17 +47,23 @@ namespace SharePointConnector.Tests
 
         protected StandInFixture()
         {
-            TcpListener lobjPort = new TcpListener(IPAddress.Loopback, 0);
-            lobjPort.Start();
-            int lintPort = ((IPEndPoint)lobjPort.LocalEndpoint).Port;
-            lobjPort.Stop();
-            Server = new StandInServer(lintPort, Path.Combine(Root, "seed.xml"), User, Password);
+            Server = new StandInServer(FreePort(), Path.Combine(Root, "seed.xml"), User, Password);
             Server.Start();
             Site = Server.BaseURL + "/team";
             // Should a test fail, a server error is then logged rather than shown in a box that blocks the run.
             Connector.mblnIsOkClick = true;
             // Opening a site in the side panel lists its sub-sites and libraries first.
             Connector.SiteDocLibraries(Site, User, Password, Domain);
+        }
+
+        /// <summary>A loopback port where nothing listens.</summary>
+        protected static int FreePort()
+        {
+            TcpListener lobjPort = new TcpListener(IPAddress.Loopback, 0);
+            lobjPort.Start();
+            int lintPort = ((IPEndPoint)lobjPort.LocalEndpoint).Port;
+            lobjPort.Stop();
+            return lintPort;
         }
 
         /// <summary>Writes a local file whose Windows path ends in "name", as the UI hands it over.</summary>
