@@ -312,7 +312,7 @@ namespace ConnectorUI
                     if (isSiteEdited == false)
                     {
                         objSite.RemoveSites(mstRemoveURL);
-                        objSite.EditRank(mstSiteURL);
+                        mstSiteURL.Clear();
                         // After the loop, sguid holds the URL of the last remaining list item. It
                         // is used further down to pick the current site.
                         for (int iSiteCount = 0; iSiteCount < lstSiteDetails.Items.Count; iSiteCount++)
@@ -321,6 +321,7 @@ namespace ConnectorUI
                             mstSiteURL.Add(accountDetails.siteURL);
                             sguid = accountDetails.siteURL;
                         }
+                        objSite.EditRank(mstSiteURL);
                     }
                 }
                 // Once no site is left, each main window switches to its welcome view and the
@@ -342,9 +343,17 @@ namespace ConnectorUI
                 {
                     mblnDocLinkToOutlookCheckValue = true;
                 }
+                else
+                {
+                    mblnDocLinkToOutlookCheckValue = false;
+                }
                 if (chkPromtForAttachment.IsChecked == true)
                 {
                     mblnchkPromptAttachmentCheckValue = true;
+                }
+                else
+                {
+                    mblnchkPromptAttachmentCheckValue = false;
                 }
                 // The same options are saved once for each open window, using the values collected
                 // here.
