@@ -257,7 +257,7 @@ namespace ConnectorUI
 
                         if (isAdded)
                         {
-                            mobjSiteFavorites.Add(txtFavoritesName.Text, mobjFavorite.Site, mobjFavorite.SubSite, mobjFavorite.Library, mobjFavorite.Folder, mobjFavorite.Rank, lblnFollowSubFolders, lblnFollowLibraryUpdates, string.Empty, txtFavoritesName.ToolTip.ToString());
+                            mobjSiteFavorites.Add(txtFavoritesName.Text, mobjFavorite.Site, mobjFavorite.SubSite, mobjFavorite.Library, mobjFavorite.Folder, mobjFavorite.Rank, lblnFollowSubFolders, lblnFollowLibraryUpdates, string.Empty, (txtFavoritesName.ToolTip ?? txtFavoritesName.Text).ToString());
                         }
                     }
 
