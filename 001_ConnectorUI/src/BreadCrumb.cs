@@ -398,9 +398,9 @@ namespace ConnectorUI
                             string strMaxlength1 = strFolderPath[strFolderPath.Length - 1].ToString();
                             string strLableToolTip = objUC_BreadcrumbInActiveLink.txtBreadcrumbInactiveLink.Text;
                             // When shortened, the count text is kept whole after "... ". The
-                            // 12-character cut assumes the name is at least 12 characters long,
-                            // which a sum over 28 with a short count label guarantees.
-                            if ((strMaxlength1.Length + strCountLabel.Length) > 28)
+                            // 12-character cut is made only when the name is at least 12
+                            // characters long.
+                            if ((strMaxlength1.Length + strCountLabel.Length) > 28 && strMaxlength1.Length >= 12)
                             {
                                 strMaxlength1 = strMaxlength1.Substring(0, 12) + "... " + strCountLabel;
                                 objUC_BreadcrumbInActiveLink.txtBreadcrumbInactiveLink.Text = strMaxlength1;
