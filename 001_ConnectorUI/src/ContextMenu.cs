@@ -347,7 +347,7 @@ namespace ConnectorUI
                                         // and an item that is not checked out.
                                         if (SidePanelControl.loDocLibrarySettings.ApproveReject)
                                         {
-                                            if (larrCheckedOut[1].Trim() == string.Empty)
+                                            if (larrCheckedOut.Length < 2 || larrCheckedOut[1].Trim() == string.Empty)
                                                 mocmContextMenu.Items.Add(GetMenuItem("Approve/Reject", "SimpleMenuItem", "/ConnectorUI;component/Resources/approveReject.png", lmiApproveRejectMenu_Click));
                                         }
                                     }
@@ -393,7 +393,7 @@ namespace ConnectorUI
                                                 {
                                                     if (ltblDataTable.Columns.Contains("ows_CheckedOutUserId"))
                                                     {
-                                                        if (row["ows_CheckedOutUserId"].ToString().Trim().Split('#')[1] != string.Empty)
+                                                        if ((row["ows_CheckedOutUserId"].ToString().Trim().Split('#').ElementAtOrDefault(1) ?? string.Empty) != string.Empty)
                                                         {
                                                             lintCheckedOut += 1;
                                                         }
