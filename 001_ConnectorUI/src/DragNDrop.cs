@@ -389,7 +389,7 @@ namespace ConnectorUI
                             }
                             // Check-out has to come before the upload and check-in after it.
                             // Skipping check-in would leave the file checked out to this user.
-                            Connector.CheckOutFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, mstrCurrentFolder + "/" + lstrFileName, string.Empty, out lstrNorvevikURL);
+                            Connector.CheckOutFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, lstrPageURL, string.Empty, out lstrNorvevikURL);
                             lblnUploadStatus = Connector.UploadFile(
                                                        moCurrentSite.URL, lstrFullFileURL,
                                                        mstrCurrentFolder,
@@ -399,7 +399,7 @@ namespace ConnectorUI
                                                        ref lstrReturnError);
 
 
-                            Connector.CheckInFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, mstrCurrentFolder + "/" + lstrFileName, string.Empty, "Minor", out lstrNorvevikURL);
+                            Connector.CheckInFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, lstrPageURL, string.Empty, "Minor", out lstrNorvevikURL);
 
                         }
                     }
@@ -813,7 +813,7 @@ namespace ConnectorUI
                         // cookie is used when the site has an authentication key.
                         if (moCurrentSite.UserID != string.Empty)
                         {
-                            sharePointWebClient.Credentials = new System.Net.NetworkCredential(moCurrentSite.UserID, moCurrentSite.Password);
+                            sharePointWebClient.Credentials = new System.Net.NetworkCredential(moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain);
                         }
                         else if (moCurrentSite.AuthenticationKey != string.Empty)
                         {
@@ -927,8 +927,8 @@ namespace ConnectorUI
         public string urlShortcutToDesktop(string linkName, string linkUrl)
         {
             // The file is written to the temp folder, not the desktop, in InternetShortcut text
-            // format under a .lnk extension. The full path is returned.
-            string desktopDir = System.IO.Path.Combine(Utility.Helper.GetTempPath(), linkName + ".lnk");
+            // format under a .url extension. The full path is returned.
+            string desktopDir = System.IO.Path.Combine(Utility.Helper.GetTempPath(), linkName + ".url");
             using (System.IO.StreamWriter writer = new System.IO.StreamWriter(desktopDir))
             {
                 writer.WriteLine("[InternetShortcut]");

@@ -296,7 +296,7 @@ namespace SharePointConnector
                 // the client keeps its default credentials.
                 if (pstrLogin != string.Empty)
                 {
-                    myWebClient.Credentials = new NetworkCredential(pstrLogin, pstrPassword);
+                    myWebClient.Credentials = new NetworkCredential(pstrLogin, pstrPassword, pstrDomain);
                 }
                 else
                 {
@@ -457,7 +457,7 @@ namespace SharePointConnector
 
                 if (pstrLogin != string.Empty)
                 {
-                    myWebClient.Credentials = new NetworkCredential(pstrLogin, pstrPassword);
+                    myWebClient.Credentials = new NetworkCredential(pstrLogin, pstrPassword, pstrDomain);
 
                     Helper.WriteToLogFile("Connector.UploadFiles(7 parameter)()if (pstrLogin != string.Empty).pstrLogin,pstrPassword = " + pstrLogin + ",****", LoggingLevel.ExceptionOccured);
                 }
