@@ -1091,7 +1091,10 @@ namespace ConnectorUI
             }
             if (fileoption == true)
             {
-                System.Windows.Clipboard.SetFileDropList(files);
+                if (files.Count > 0)
+                {
+                    System.Windows.Clipboard.SetFileDropList(files);
+                }
             }
             else
             {
