@@ -121,7 +121,8 @@ namespace ConnectorUI
                 myCheckedOutItemURL = EscapeLikeValue(Uri.UnescapeDataString(myCheckedOutItemURL));
                 // Expects the checked-out title in "id#name" form and takes the part after the
                 // first '#'.
-                myCheckedOutItemUserName = dr["ows_CheckedOutTitle"].ToString().Split('#')[1];
+                string[] straCheckedOutTitle = dr["ows_CheckedOutTitle"].ToString().Split('#');
+                myCheckedOutItemUserName = straCheckedOutTitle.Length > 1 ? straCheckedOutTitle[1] : string.Empty;
                 // The trailing % turns the filter into a "starts with" test. For example, the row
                 // URL "/lib/a" gives the filter  URL Like '/lib/a%'.
                 myCheckedOutItemURL = @" URL Like " + "'" + myCheckedOutItemURL + "%" + "'";
