@@ -83,11 +83,11 @@ namespace ConnectorUI
                         intNewVersion = 0;
                     }
 
-                    // The loop stops at the first part where the new number is greater than the
+                    // The loop stops at the first part where the new number differs from the
                     // old one.
                     CurVersionProp1RemoteVersionProp2 = CheckingValue(intOldVersion, intNewVersion);
 
-                    if (CurVersionProp1RemoteVersionProp2)
+                    if (CurVersionProp1RemoteVersionProp2 || intOldVersion > intNewVersion)
                     {
                         break;
                     }

@@ -1625,11 +1625,11 @@ namespace ConnectorUI
                         else
                             newValue = 0;
 
-                        // The loop stops at the first part where the server's value is greater.
-                        // Parts that are equal or lower let it carry on to the next part.
+                        // The loop stops at the first part where the server's value differs.
+                        // Parts that are equal let it carry on to the next part.
                         IsNewerVersion = CheckingValue(currentValue, newValue);
                         
-                        if (IsNewerVersion)
+                        if (IsNewerVersion || currentValue > newValue)
                             break;
                         pos++;
                     }
