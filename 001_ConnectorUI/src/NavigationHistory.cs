@@ -228,7 +228,7 @@ namespace ConnectorUI
                     break;
                 }
             }
-            return objCurrentSite.URL;
+            return objCurrentSite != null ? objCurrentSite.URL : null;
         }
     }
 }
