@@ -199,9 +199,11 @@ namespace ConnectorUI
                     // IsTextNumeric returns true when the text holds any non-digit, so true means
                     // an invalid port. It returns false for an empty string, hence the separate
                     // empty checks: "8080" passes, "80a" and "" are rejected.
-                    if (IsTextNumeric(txtHTTPProxyPort.Text) || this.txtHTTPProxy.Text == string.Empty || this.txtHTTPProxyPort.Text == string.Empty)
+                    if (IsTextNumeric(txtHTTPProxyPort.Text) || this.txtHTTPProxy.Text == string.Empty || this.txtHTTPProxyPort.Text == string.Empty
+                        || IsTextNumeric(txtSSLProxyPort.Text) || IsTextNumeric(txtSocksProxyPort.Text))
                     {
                         ConnectorHelper.ShowMessage("Please enter valid proxy information.", "Proxy Error", "OK", "Exclamation");
+                        return;
                     }
                     else
                     {
@@ -215,15 +217,15 @@ namespace ConnectorUI
                         }
 
                         string lstrHTTPProxy = this.txtHTTPProxy.Text;
-                        // Only the HTTP port is checked above. Convert.ToInt32 throws on an empty
-                        // or non-numeric SSL or SOCKS port, or on digits beyond Int32 range such
-                        // as "99999999999"; the catch logs it and Close is not reached, so the
+                        // Every port is checked above, and an empty SSL or SOCKS port is saved as
+                        // 0. Convert.ToInt32 still throws on digits beyond Int32 range such as
+                        // "99999999999"; the catch logs it and Close is not reached, so the
                         // window stays open.
                         int lintHTTPPort = Convert.ToInt32(this.txtHTTPProxyPort.Text);
                         string lstrSSLProxy = this.txtSSLProxy.Text;
-                        int lintSSLPort = Convert.ToInt32(this.txtSSLProxyPort.Text);
+                        int lintSSLPort = this.txtSSLProxyPort.Text == string.Empty ? 0 : Convert.ToInt32(this.txtSSLProxyPort.Text);
                         string lstrSOCKSProxy = this.txtSocksProxy.Text;
-                        int lintSOCKSPort = Convert.ToInt32(this.txtSocksProxyPort.Text);
+                        int lintSOCKSPort = this.txtSocksProxyPort.Text == string.Empty ? 0 : Convert.ToInt32(this.txtSocksProxyPort.Text);
                         string lstrNonProxyForHost = this.txtNoProxyForHost.Text;
 
                         mobjDocCogfig.Add("ProxySetting", false, false, false, false, false, 0, "ManualSetting", lstrHTTPProxy, lintHTTPPort, lblnProxyActiveDirectory, lstrUserName, lstrPassword, lstrSSLProxy, lintSSLPort, lstrSOCKSProxy, lintSOCKSPort, lstrNonProxyForHost, string.Empty);
