@@ -304,7 +304,7 @@ namespace ConnectorUI
             }
 
             ComboBoxItem lComboBoxItem = cmbSiteURL.SelectedItem as ComboBoxItem;
-            if (lComboBoxItem.Content is AddNewSiteList.AddNewSiteListItem)
+            if (!(lComboBoxItem.Content is AddNewSiteList.AddNewContentItem) || lComboBoxItem.Tag == null)
             {
                 System.Windows.MessageBox.Show("Please select correct folder path.", lstrCaption);
                 return;
@@ -373,6 +373,11 @@ namespace ConnectorUI
 
         void worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
+            if (e.Error != null)
+            {
+                Helper.WriteToLogFile("SaveToSharePoint.worker_RunWorkerCompleted() " + e.Error.Message, LoggingLevel.Error);
+                System.Windows.MessageBox.Show("Files could not be uploaded.\n" + e.Error.Message, "Upload failed.");
+            }
             if (!e.Cancelled)
             {
                 if (isOutGoingMailItem) // Close window only for outgoing..
