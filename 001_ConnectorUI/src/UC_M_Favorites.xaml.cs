@@ -27,7 +27,7 @@ namespace ConnectorUI
             string itemType = string.Empty;
             string siteUrl = MainFrameControl.SidePanelControl.CurrentSite.URL;
             currentUrl.Append(pstrSelectedMainSite);
-            string relativePath = pstrFolderPath.TrimStart(pstrSelectedMainSite.ToCharArray());
+            string relativePath = pstrFolderPath.StartsWith(pstrSelectedMainSite, System.StringComparison.OrdinalIgnoreCase) ? pstrFolderPath.Substring(pstrSelectedMainSite.Length).TrimStart(new char[] { '/' }) : pstrFolderPath;
             string[] parts = relativePath.Split(new char[] { '/' });
             if (parts.Length > 0)
             {
@@ -47,7 +47,7 @@ namespace ConnectorUI
                         case "DOCLIB":
                             pobjFavoriteItemLibrary.Name = parts[i];
                             pobjFavoriteItemLibrary.URL = currentUrl.ToString();
-                            relativePath = relativePath.TrimStart(pobjFavoriteItemLibrary.Name.ToCharArray());
+                            relativePath = string.Join("/", parts, i + 1, parts.Length - i - 1);
                             break;
                         case "FOLDER":
                             // The folder is everything left after the library name, without
