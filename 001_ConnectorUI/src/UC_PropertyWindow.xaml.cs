@@ -118,6 +118,7 @@ namespace ConnectorUI
             try
             {
                 mstrSelectedFileURL = pstrItemURL;
+                mstrContentTypeID = String.Empty;
                 mstrItemURL = pstrItemURL;
                 mstrFileType = pstrFileType;
                 mintSelectedIndex = pintSelectedIndex;
@@ -156,14 +157,18 @@ namespace ConnectorUI
                     // Long names are shortened to the first 26 characters of the base name, then
                     // "...", then its last 2 characters, then the extension. For a 60-character
                     // base name with ".docx", that gives 26 + 3 + 2 + 5 = 36 characters. A name
-                    // over 50 characters with no dot makes LastIndexOf return -1, so Substring
-                    // throws, and the catch below logs it.
+                    // over 50 characters with no dot is treated as having an empty extension.
                     if (lstrPageTitle.Length > 50)
                     {
-                        string lstrExtention = lstrPageTitle.Substring(lstrPageTitle.LastIndexOf("."));
+                        int lintDotIndex = lstrPageTitle.LastIndexOf(".");
+                        if (lintDotIndex < 0)
+                        {
+                            lintDotIndex = lstrPageTitle.Length;
+                        }
+                        string lstrExtention = lstrPageTitle.Substring(lintDotIndex);
 
                         string lstrFileNameWithoutExtension = lstrPageTitle.Substring(0,
-                                lstrPageTitle.LastIndexOf("."));
+                                lintDotIndex);
 
                         lstrPageTitle = lstrFileNameWithoutExtension.Substring(0, 26) + "..." +
                                 lstrFileNameWithoutExtension.Substring(lstrFileNameWithoutExtension.Length - 2,
@@ -215,8 +220,8 @@ namespace ConnectorUI
                         }
 
 
-                        // mstrContentTypeID is not cleared at the start of this method, so an ID
-                        // from an earlier call stays in place when no name matches.
+                        // mstrContentTypeID is cleared at the start of this method, so it stays
+                        // empty when no name matches.
                         if (mstrContentTypeID.Trim() != string.Empty)
                         {
                             // In check mode only mdtCheckReqProperties is filled, and the grid,

@@ -47,13 +47,17 @@ namespace ConnectorUI
                     // Names over 50 characters are shortened to the first 26 characters of the
                     // stem, "...", the last 2 characters of the stem and the extension, and the
                     // full name goes into the tooltip. For example a 60-character
-                    // "report...x.docx" becomes 26 + 3 + 2 + 5 = 36 characters. The name must
-                    // contain a '.' for the substring calls to work; without one, the exception is
-                    // caught and logged below.
+                    // "report...x.docx" becomes 26 + 3 + 2 + 5 = 36 characters. A name without a
+                    // '.' has an empty extension.
                     if (FileNameToDisplay.Length > 50)
                     {
-                        string strExtension = FileNameToDisplay.Substring(FileNameToDisplay.LastIndexOf("."));
-                        string strFileNameWithoutExtension = FileNameToDisplay.Substring(0, FileNameToDisplay.LastIndexOf("."));
+                        int lintDotIndex = FileNameToDisplay.LastIndexOf(".");
+                        if (lintDotIndex < 0)
+                        {
+                            lintDotIndex = FileNameToDisplay.Length;
+                        }
+                        string strExtension = FileNameToDisplay.Substring(lintDotIndex);
+                        string strFileNameWithoutExtension = FileNameToDisplay.Substring(0, lintDotIndex);
                         FileNameToDisplay = strFileNameWithoutExtension.Substring(0, 26) + "..." + strFileNameWithoutExtension.Substring(strFileNameWithoutExtension.Length - 2, 2) + strExtension;
                         MainFrameControl.VersionHistoryWindow.VersionHistoryFileName.lblFileName.ToolTip = FileNameToTooltip;
                     }
