@@ -186,13 +186,12 @@ namespace ConnectorUI
                             string lstrFileNameToolTip = pdtFinalResult.Rows[lintCount]["ows_LinkFilename"].ToString();
                             // Names over 44 characters become the first 26 characters of the part
                             // before the last dot, then "...", then the last two characters of
-                            // that part, then everything from the first dot. Both IndexOf and
-                            // LastIndexOf need a dot. Without one, Substring throws and the outer
-                            // catch ends the loop.
+                            // that part, then everything from the last dot. A name without a dot
+                            // has no extension part.
                             if (lstrFileName.Length > 44)
                             {
-                                string lstrFileExt = lstrFileName.Substring(lstrFileName.IndexOf("."));
-                                string lstrFileNameWithoutExt = lstrFileName.Substring(0, lstrFileName.LastIndexOf("."));
+                                string lstrFileExt = lstrFileName.LastIndexOf(".") >= 0 ? lstrFileName.Substring(lstrFileName.LastIndexOf(".")) : string.Empty;
+                                string lstrFileNameWithoutExt = lstrFileName.LastIndexOf(".") >= 0 ? lstrFileName.Substring(0, lstrFileName.LastIndexOf(".")) : lstrFileName;
                                 lstrFileName = lstrFileNameWithoutExt.Substring(0, 26) + "..." + lstrFileNameWithoutExt.Substring(lstrFileNameWithoutExt.Length - 2, 2) + lstrFileExt;
 
                                 objUpdates.lblFileName.ToolTip = lstrFileNameToolTip;
@@ -456,7 +455,10 @@ namespace ConnectorUI
                         var Favorites = new FavoriteUpdateTabData();
                         Favorites = this.CreateFavoriteListForSharepoint(Favorite);
 
-                        lobjShowMore.Add(Favorites);
+                        if (Favorites != null)
+                        {
+                            lobjShowMore.Add(Favorites);
+                        }
                     }
                 }
 
@@ -562,7 +564,7 @@ namespace ConnectorUI
             var ldtUpdateItem = new DataTable();
             var lobjFavoriteList = new List<FavoriteUpdateTabData>();
             var lobjSiteFavorites = new SiteFavorites();
-            this.ldtShowMore = null;
+            this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => this.ldtShowMore = null));
             try
             {
                 lobjFavoriteList.Clear();
@@ -572,7 +574,10 @@ namespace ConnectorUI
                     {
                         var Favorites = new FavoriteUpdateTabData();
                         Favorites = this.CreateFavoriteListForSharepoint(Favorite);
-                        lobjFavoriteList.Add(Favorites);
+                        if (Favorites != null)
+                        {
+                            lobjFavoriteList.Add(Favorites);
+                        }
                     }
                 }
 
@@ -593,18 +598,21 @@ namespace ConnectorUI
                     dtRows = this.dtUpdateResult.DefaultView.ToTable();
                     this.dtUpdateItems = dtRows.Copy();
 
-                    // Merge appends rows into the cache. MissingSchemaAction.Add adds any columns
-                    // the cache does not have yet.
-                    this.ldtUpdateDetailByFavorite.Merge(this.dtUpdateItems, false, MissingSchemaAction.Add);
-                    // The sort is cleared before it is set, so the view is sorted again over the
-                    // merged rows even when the sort text has not changed.
-                    this.ldtUpdateDetailByFavorite.DefaultView.Sort = string.Empty;
-                    this.ldtUpdateDetailByFavorite.DefaultView.Sort = "ModifiedDate DESC";
+                    this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() =>
+                    {
+                        // Merge appends rows into the cache. MissingSchemaAction.Add adds any columns
+                        // the cache does not have yet.
+                        this.ldtUpdateDetailByFavorite.Merge(this.dtUpdateItems, false, MissingSchemaAction.Add);
+                        // The sort is cleared before it is set, so the view is sorted again over the
+                        // merged rows even when the sort text has not changed.
+                        this.ldtUpdateDetailByFavorite.DefaultView.Sort = string.Empty;
+                        this.ldtUpdateDetailByFavorite.DefaultView.Sort = "ModifiedDate DESC";
+                    }));
                 }
 
-                // The copy is made on the worker thread. UpdateUI then rebuilds ldtShowMore from
+                // The copy is made on the UI thread. UpdateUI then rebuilds ldtShowMore from
                 // the cache for the current header.
-                this.ldtShowMore = this.ldtUpdateDetailByFavorite.Copy();
+                this.Dispatcher.Invoke(System.Windows.Threading.DispatcherPriority.Normal, new Action(() => this.ldtShowMore = this.ldtUpdateDetailByFavorite.Copy()));
                 this.MainFrameControl.OperationCompleted = true;
                 // UpdateUI touches controls, so it is queued on the UI thread instead of being
                 // called from this worker thread.
@@ -613,6 +621,8 @@ namespace ConnectorUI
             catch (Exception ex)
             {
                 Helper.WriteToLogFile(ex.Message, LoggingLevel.ERROR);
+                this.MainFrameControl.OperationCompleted = true;
+                this.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, new UpdateUIDelegate(this.UpdateUI));
             }
         }
 
