@@ -212,10 +212,20 @@ namespace ConnectorUI
                             pdtVersionHistoryDetails.Rows[i]["version"] = strVirsion;
                         }
                     }
-                    // The sort is on the version text, so it is ordinal by string rather than
-                    // numeric: "10.0" sorts before "9.0".
-                    pdtVersionHistoryDetails.DefaultView.Sort = "version";
-                    pdtVersionHistoryDetails = pdtVersionHistoryDetails.DefaultView.ToTable();
+                    // The sort compares each dot-separated part of the version numerically, so
+                    // "9.0" sorts before "10.0".
+                    List<DataRow> lstSortedRows = new List<DataRow>();
+                    foreach (DataRowView drvRow in pdtVersionHistoryDetails.DefaultView)
+                    {
+                        lstSortedRows.Add(drvRow.Row);
+                    }
+                    lstSortedRows.Sort(delegate(DataRow x, DataRow y) { return CompareVersionText(x["version"].ToString(), y["version"].ToString()); });
+                    DataTable dtSortedVersions = pdtVersionHistoryDetails.Clone();
+                    foreach (DataRow drRow in lstSortedRows)
+                    {
+                        dtSortedVersions.ImportRow(drRow);
+                    }
+                    pdtVersionHistoryDetails = dtSortedVersions;
                 }
 
                 DateTime date2 = System.DateTime.Now;
@@ -263,6 +273,21 @@ namespace ConnectorUI
                     lstVersionHistory.SelectedIndex = 0;
                 }
             }
+        }
+
+        private static int CompareVersionText(string pstrFirst, string pstrSecond)
+        {
+            string[] arrFirst = pstrFirst.Split('.');
+            string[] arrSecond = pstrSecond.Split('.');
+            for (int i = 0; i < Math.Max(arrFirst.Length, arrSecond.Length); i++)
+            {
+                int intFirst = 0;
+                int intSecond = 0;
+                if (i < arrFirst.Length) int.TryParse(arrFirst[i], out intFirst);
+                if (i < arrSecond.Length) int.TryParse(arrSecond[i], out intSecond);
+                if (intFirst != intSecond) return intFirst.CompareTo(intSecond);
+            }
+            return string.CompareOrdinal(pstrFirst, pstrSecond);
         }
 
         /// <summary>
