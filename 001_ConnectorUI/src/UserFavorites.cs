@@ -42,6 +42,7 @@ namespace ConnectorUI
         public UserFavorites(SidePanel pobjSidePanel)
         {
             SidePanelControl = pobjSidePanel;
+            MainFrameControl = pobjSidePanel.MainFrameControl;
             FavoritesMenuItem = MainFrameControl.mnuFav;
         }
 
@@ -238,10 +239,10 @@ namespace ConnectorUI
                         pobjParentMenuItem.Items.Add(lobjMenuItem);
                     }
                 }
-                // This runs only after the whole list has been scanned. The updates controls are
-                // disabled once no followed favourite was found, so a single followed favourite is
-                // enough to keep them enabled.
-                if (!lblnUpdates)
+                // This runs only after the whole list has been scanned. For the updates menu, the
+                // updates controls are disabled once no followed favourite was found, so a single
+                // followed favourite is enough to keep them enabled.
+                if (!lblnUpdates && FavoritesMenuItem.Name == "mnuUpdateFavorites")
                 {
                     MainFrameControl.btnRefreshUpdates.IsEnabled = false;
                     MainFrameControl.mnuUpdateFavorites.IsEnabled = false;
@@ -480,6 +481,7 @@ namespace ConnectorUI
                 lobjFavorite = GetFavoriteData(lobjFavorite);
                 lstrFavoriteName = lobjSiteFavorite.GetFavoriteName(lobjFavorite);
                 lobjFavorite.FavoriteName = lstrFavoriteName;
+                lobjFavorite.FavoriteNameToolTip = lobjSiteFavorite.GetFavoriteNameToolTip(lobjFavorite);
                 // Show only sets up the message text, buttons and icon. ShowDialog below is what
                 // blocks, and lstrMsgResult is read after it returns.
                 lobjMessageWindow.Show("Do you want to delete '" + lobjFavorite.FavoriteName +"' from favorites list?", "Delete Favorite?", "YesNo", "Question");
@@ -836,9 +838,10 @@ namespace ConnectorUI
 
                             if (objFavoriteItem != null && objFavoriteItem.SubSite.URL!=String.Empty)
                             {
-                                // With a subsite, only the URL of the existing mobjSite and
-                                // CurrentSite objects is overwritten. Their other fields stay as
-                                // they were.
+                                // With a subsite, the matched site is taken and only its URL is
+                                // pointed at the subsite. Its other fields stay as they were.
+                                MainFrameControl.mobjSite = site;
+                                SidePanelControl.CurrentSite = site;
                                 MainFrameControl.mobjSite.URL = objFavoriteItem.SubSite.URL;
                                 SidePanelControl.CurrentSite.URL = objFavoriteItem.SubSite.URL;
                             }
