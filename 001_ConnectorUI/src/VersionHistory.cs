@@ -132,6 +132,10 @@ namespace ConnectorUI
                 {
                     lblnDeleteVersion = SharePointConnector.Connector.DeleteVersion(moCurrentSite.URL, pstrFileFullPath, pstrFileVersion, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain);
                 }
+                else
+                {
+                    return;
+                }
                 if (lblnDeleteVersion == true)
                 {                    
                     ConnectorHelper.ShowMessage("The selected version deleted successfully.", "Delete Version", "OK", "GreenCheckMark");
