@@ -1573,7 +1573,7 @@ namespace ConnectorUI
 
                 // The first display after a list load binds all rows and hides More. Later
                 // displays of the same search keep mintFinalRowCount.
-                if (!mblnRefrishClickrd)
+                if (!mblnRefrishClickrd || mdtAllSearchData == null || mdtAllSearchData.Rows.Count != mdtSortDirectoryListing.Rows.Count)
                 {
                     mintFinalRowCount = 0;
                     mblnRefrishClickrd = true;
@@ -2376,7 +2376,7 @@ namespace ConnectorUI
                 // Content must contain '~', since index 1 is the page kind.
                 string[] lstrNavigateURLSearch = Regex.Split(_mainFrame.NavigationService.Content.ToString(), "~");
                 // On a site page a drop is accepted only onto a folder or library row.
-                if (lstrNavigateURLSearch[1] == "SITE" && mstrDestinationFolder == string.Empty)
+                if (lstrNavigateURLSearch[1].Trim().ToUpper() == "SITE" && mstrDestinationFolder == string.Empty)
                 {
                     MessageBox.Show("Uploading files at this level is not allowed.", "Upload File");
                     return;
@@ -2928,12 +2928,12 @@ namespace ConnectorUI
         /// <param name="e"></param>
         private void lstSharePointSiteDocLib_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            // Enter invokes the double-click handler with a null event. mblnEnterKey is set after
-            // that call, so it affects later double clicks.
+            // Enter invokes the double-click handler with a null event. mblnEnterKey is set before
+            // that call, so the handler takes the path that never reads the event.
             if (e.Key == Key.Return)
             {
-                lstSharePointSiteDocLib_MouseDoubleClick(null, null);
                 mblnEnterKey = true;
+                lstSharePointSiteDocLib_MouseDoubleClick(null, null);
             }
         }
 
