@@ -233,7 +233,6 @@ namespace Utility
 
                 lstrEncryptedText = Crypto.TripleDESEncrypt(lstrEncryptedText, Helper.GetCryptoKey(), Helper.GetCryptoIV());
             }
-            catch { }
             finally
             {
                 if (loSR != null)
@@ -381,7 +380,6 @@ namespace Utility
         /// <returns>flag indicating the success of the decryption</returns>
         private static bool DecryptFile(string pstrInputFile, string pstrOutputFile, string pstrKey, string pstrIV, SymmetricAlgorithmType poAlgorithmType)
         {
-            string lstrDecryptedLine;
             byte[] lbKey;
             byte[] lbIV;
             CryptoStream loCryptoStream;
@@ -406,11 +404,12 @@ namespace Utility
             loStreamReader = new StreamReader(loCryptoStream);
             loStreamWriter = new StreamWriter(loFileStreamOut);
 
-            //Read the input file line by line and write the decrypted output to the output file
-            while (loStreamReader.EndOfStream == false)
+            //Read the input file in blocks and write the decrypted output to the output file
+            byte[] buffer = new byte[255];
+            int liCount;
+            while ((liCount = loCryptoStream.Read(buffer, 0, buffer.Length)) > 0)
             {
-                lstrDecryptedLine = loStreamReader.ReadLine();
-                loStreamWriter.WriteLine(lstrDecryptedLine);
+                loFileStreamOut.Write(buffer, 0, liCount);
             }
 
             //Close the files
