@@ -119,23 +119,30 @@ namespace Utility
             XmlSerializer oXmlSerializer;
             XmlSerializerNamespaces oNamespace;
             TextWriter oStreamWriter = null;
+            bool bEncrypted = false;
 
             try
             {
                 poSitesConfig.Encrypt();
+                bEncrypted = true;
                 oXmlSerializer = new XmlSerializer(typeof(SitesConfig));
                 oNamespace = new XmlSerializerNamespaces();
                 // FileMode.Create truncates the file before serializing, so a failure here can
                 // leave an empty or partial file.
                 oStreamWriter = new StreamWriter(new FileStream(pstrSitesConfigFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read));
-                // If serializing throws, Decrypt below is skipped and the caller's object is left
-                // in its encrypted form.
+                // If serializing throws, Decrypt runs in the catch block so the caller's object is
+                // returned in its plain form.
                 oXmlSerializer.Serialize(oStreamWriter, poSitesConfig, oNamespace);
                 poSitesConfig.Decrypt();
+                bEncrypted = false;
                 return true;
             }
             catch
             {
+                if (bEncrypted)
+                {
+                    poSitesConfig.Decrypt();
+                }
                 return false;
             }
             finally
@@ -194,26 +201,33 @@ namespace Utility
         #region LookUpDict
 
         /// <summary>
-        /// Encrypts in place, writes, then decrypts. An exception before Decrypt leaves the
-        /// caller's object encrypted.
+        /// Encrypts in place, writes, then decrypts. An exception after Encrypt still decrypts
+        /// the caller's object before returning.
         /// </summary>
         public Boolean SaveLookUpDictConfig(LookUpDictConfig pobjLookUpDictConfig, string pstrLookUpDictConfigFileName)
         {
             XmlSerializer oXmlSerializer;
             XmlSerializerNamespaces oNamespace;
             TextWriter oStreamWriter = null;
+            bool bEncrypted = false;
             try
             {
                 pobjLookUpDictConfig.Encrypt();
+                bEncrypted = true;
                 oXmlSerializer = new XmlSerializer(typeof(LookUpDictConfig));
                 oNamespace = new XmlSerializerNamespaces();
                 oStreamWriter = new StreamWriter(new FileStream(pstrLookUpDictConfigFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read));
                 oXmlSerializer.Serialize(oStreamWriter, pobjLookUpDictConfig, oNamespace);
                 pobjLookUpDictConfig.Decrypt();
+                bEncrypted = false;
                 return true;
             }
             catch
             {
+                if (bEncrypted)
+                {
+                    pobjLookUpDictConfig.Decrypt();
+                }
                 return false;
             }
             finally
@@ -385,7 +399,7 @@ namespace Utility
         }
 
         /// <summary>
-        /// Same in-place encrypt, write, decrypt order as the sites file. Decrypt is skipped if
+        /// Same in-place encrypt, write, decrypt order as the sites file. Decrypt also runs if
         /// serializing throws.
         /// </summary>
         public bool SaveDocumentsConfig(DocumentsConfig poDocumentConfig, string pstrDocumentConfigFileName)
@@ -393,19 +407,26 @@ namespace Utility
             XmlSerializer oXmlSerializer;
             XmlSerializerNamespaces oNamespace;
             TextWriter oStreamWriter = null;
+            bool bEncrypted = false;
 
             try
             {
                 poDocumentConfig.Encrypt();
+                bEncrypted = true;
                 oXmlSerializer = new XmlSerializer(typeof(DocumentsConfig));
                 oNamespace = new XmlSerializerNamespaces();
                 oStreamWriter = new StreamWriter(new FileStream(pstrDocumentConfigFileName, FileMode.Create, FileAccess.ReadWrite, FileShare.Read));
                 oXmlSerializer.Serialize(oStreamWriter, poDocumentConfig, oNamespace);
                 poDocumentConfig.Decrypt();
+                bEncrypted = false;
                 return true;
             }
             catch
             {
+                if (bEncrypted)
+                {
+                    poDocumentConfig.Decrypt();
+                }
                 return false;
             }
             finally
