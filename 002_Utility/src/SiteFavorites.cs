@@ -160,7 +160,7 @@ namespace Utility
 
             try
             {
-                if (this.Exists(pstrFavoriteNameOld) == false)
+                if (!string.Equals(pstrFavoriteNameOld, pstrFavoriteNameNew, StringComparison.OrdinalIgnoreCase))
                 {
                     if (this.Exists(pstrFavoriteNameNew) == true)
                     {
