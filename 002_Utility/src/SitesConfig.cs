@@ -510,7 +510,7 @@ namespace Utility
             SiteFavorites oSiteFavoutries = new SiteFavorites();
             try
             {
-                foreach (Site oSite in moSitesConfig.Sites)
+                foreach (Site oSite in SiteDetails())
                 {
                     foreach (string sURL in plstURL)
                     {
@@ -523,6 +523,7 @@ namespace Utility
                                 if (oSiteFavoutries.Favarites[i].Site.URL.ToLower() == sURL.ToLower())
                                 {
                                     oSiteFavoutries.Favarites.Remove(oSiteFavoutries.Favarites[i]);
+                                    i--;
                                     oSerializer = new Serializer();
                                     oSerializer.SaveFavoritesConfig(oSiteFavoutries.FavoritesConfig, Helper.GetFavoritesConfigFile());
                                 }
@@ -535,7 +536,10 @@ namespace Utility
                                 oSerializer.SaveFavoritesConfig(oSiteFavoutries.FavoritesConfig, Helper.GetFavoritesConfigFile());
                             }
                             oSerializer = new Serializer();
-                            return oSerializer.SaveSitesConfig(moSitesConfig, Helper.GetSitesConfigFile());
+                            if (!oSerializer.SaveSitesConfig(moSitesConfig, Helper.GetSitesConfigFile()))
+                            {
+                                return false;
+                            }
                         }
                     }
                 }
@@ -561,7 +565,7 @@ namespace Utility
                     int k1 = 0;
                     for (; k1 < oSiteFavoutries.Favarites.Count; )
                     {
-                        if ((oSiteFavoutries.Favarites[k1].Library.URL.ToString().ToLower().Contains(plstURL[k].ToString().ToLower())) || (oSiteFavoutries.Favarites[k1].Site.URL.ToString().ToLower().Contains(plstURL[k].ToString().ToLower())))
+                        if (oSiteFavoutries.Favarites[k1].Site.URL.ToString().ToLower() == plstURL[k].ToString().ToLower())
                         {
                             oSiteFavoutries.Favarites.Remove(oSiteFavoutries.Favarites[k1]);
                             oSerializer = new Serializer();

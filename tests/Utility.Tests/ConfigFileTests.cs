@@ -28,12 +28,34 @@ namespace Utility.Tests
         }
 
         [Fact]
+        public void RemovingSitesTakesTheirOwnFavoritesOnly()
+        {
+            string[] lstrURLs = { TeamURL, "http://host/sites/other", TeamURL + "2" };
+            foreach (string lstrURL in lstrURLs)
+            {
+                Assert.True(new SharePointSites().AddSite(lstrURL, lstrURL, "", "", "", "", 1, true));
+            }
+            SiteFavorites loFavorites = new SiteFavorites();
+            foreach ((string lstrName, string lstrURL) in new[] { ("C", lstrURLs[2]), ("A", lstrURLs[1]), ("B", lstrURLs[1]) })
+            {
+                Assert.True(loFavorites.Add(lstrName, "", lstrURL, "", "", lstrName, lstrURL + "/" + lstrName, "", 0, false, false, "", ""));
+            }
+
+            Assert.True(new SharePointSites().RemoveSites(new List<string> { TeamURL }));
+            Assert.Equal(new[] { "C", "A", "B" }, new SiteFavorites().Favarites.Cast<Favorite>().Select(f => f.FavoriteName));
+            Assert.True(new SharePointSites().Remove(new List<string> { lstrURLs[1], lstrURLs[2] }));
+            Assert.Empty(new SharePointSites().Sites);
+            Assert.Empty(new SiteFavorites().Favarites);
+        }
+
+        [Fact]
         public void FavoritesAreAddedEditedRenamedRankedAndDeleted()
         {
             SiteFavorites loFavorites = new SiteFavorites();
             Assert.True(loFavorites.Add("Docs", "Team", TeamURL, "", "", "Documents", TeamURL + "/Documents", "", 0, false, false, "", "Team > Documents"));
             Assert.True(loFavorites.Add("Reports", "Team", TeamURL, "", "", "Reports", TeamURL + "/Reports", "", 0, false, true, "", "Team > Reports"));
             Assert.True(loFavorites.Edit("Docs", "Contracts", "Team", TeamURL, "", "", "Documents", TeamURL + "/Documents", "2024", 1, true, false, string.Empty));
+            Assert.False(loFavorites.Edit("Contracts", "reports", "Team", TeamURL, "", "", "Documents", TeamURL + "/Documents", "2024", 1, true, false, string.Empty));
             Assert.True(loFavorites.EditFavoriteRank(new List<string> { "Reports", "Contracts" }));
 
             SiteFavorites loRead = new SiteFavorites();
