@@ -14,10 +14,14 @@ namespace WelleRen
         private void cmdReadMessage_Click(object sender, RibbonControlEventArgs e)
         {
             Microsoft.Office.Interop.Outlook.Inspector inspector = (Microsoft.Office.Interop.Outlook.Inspector)e.Control.Context;
-            InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
+            InspectorWrapper inspectorWrapper;
+            if (!Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+            {
+                return;
+            }
             Microsoft.Office.Tools.CustomTaskPane moCPanel = inspectorWrapper.TaskPane;
             //set width of the panel
-            moCPanel.Width = 300;
+            if (moCPanel != null) moCPanel.Width = 300;
 
             if (moCPanel != null)
             {

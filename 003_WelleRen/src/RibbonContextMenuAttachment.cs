@@ -123,8 +123,9 @@ namespace WelleRen
                 if (item.CurrentItem is  Outlook.AppointmentItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
            
@@ -144,8 +145,9 @@ namespace WelleRen
                 if (item.CurrentItem is Outlook.NoteItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
         }
@@ -163,8 +165,9 @@ namespace WelleRen
                 if (item.CurrentItem is Outlook.ContactItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
         }
@@ -182,8 +185,9 @@ namespace WelleRen
                 if (item.CurrentItem is Outlook.TaskItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
         }
@@ -201,8 +205,9 @@ namespace WelleRen
                 if (item.CurrentItem is Outlook.JournalItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
         }
@@ -221,8 +226,9 @@ namespace WelleRen
                 if (item.CurrentItem is Outlook.MailItem)
                 {
                     inspector = item;
-                    InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
-                    ToggleMOCPanelVisibility(inspectorWrapper);
+                    InspectorWrapper inspectorWrapper;
+                    if (Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                        ToggleMOCPanelVisibility(inspectorWrapper);
                 }
             }
         }
@@ -304,7 +310,9 @@ namespace WelleRen
             // items and other contexts, such as the main window, give false.
             if (inspector != null && inspector.CurrentItem is Outlook.MailItem)
             {
-                InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
+                InspectorWrapper inspectorWrapper;
+                if (!Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                    return false;
                 WindowsHost Host = inspectorWrapper.TaskPane.Control as WindowsHost;
                 if (Host != null && (Host.TaskPane.Visible))
                 {
@@ -329,7 +337,9 @@ namespace WelleRen
             // Same test as ReadMailButtonState, for an appointment window.
             if (inspector != null && inspector.CurrentItem is Outlook.AppointmentItem)
             {
-                InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
+                InspectorWrapper inspectorWrapper;
+                if (!Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out inspectorWrapper))
+                    return false;
                 WindowsHost Host = inspectorWrapper.TaskPane.Control as WindowsHost;
                 if (Host != null && (Host.TaskPane.Visible))
                 {

@@ -12,7 +12,11 @@ namespace WelleRen
             // The context is the Inspector whose ribbon was clicked, so each item window toggles
             // its own pane.
             Microsoft.Office.Interop.Outlook.Inspector inspector = (Microsoft.Office.Interop.Outlook.Inspector)e.Control.Context;
-            InspectorWrapper wrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
+            InspectorWrapper wrapper;
+            if (!Globals.ThisAddIn.InspectorWrappers.TryGetValue(inspector, out wrapper))
+            {
+                return;
+            }
 
             Microsoft.Office.Tools.CustomTaskPane pane = wrapper.TaskPane;
             pane.Width = 300;
