@@ -87,6 +87,7 @@ namespace WelleRen
                     {
                         outlookPath = RegistryReader.RegQueryValue(hKey, "").ToString();
                         RegistryReader.RegCloseKey(hKey);
+                        hKey = IntPtr.Zero;
                     }
                     else
                         return string.Empty;
