@@ -131,12 +131,11 @@ namespace WelleRen
 
 		public override void Rollback(IDictionary pobjSavedState) 
 		{
-			// Rollback does the same cleanup as Uninstall, so it must tolerate shortcuts or data
-			// that were never created.
+			// Rollback removes the shortcuts as Uninstall does, so it must tolerate shortcuts that
+			// were never created. It keeps the data folder, which Install does not create.
 			base.Rollback(pobjSavedState);
 
             DeleteShortcuts();
-            DeleteApplicationData();
 		}
 
 		private void CreateShortcut(string pstrFolder, string pstrName, string pstrTarget,string pstrDescription, string pstrType)
