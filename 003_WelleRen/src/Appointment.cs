@@ -22,7 +22,7 @@ namespace WelleRen
             Microsoft.Office.Tools.CustomTaskPane moCPanel = inspectorWrapper.TaskPane;
 
             //set width of the panel
-            moCPanel.Width = 300;
+            if (moCPanel != null) moCPanel.Width = 300;
 
             if (moCPanel != null)
             {

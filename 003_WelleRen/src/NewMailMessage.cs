@@ -20,7 +20,7 @@ namespace WelleRen
                 InspectorWrapper inspectorWrapper = Globals.ThisAddIn.InspectorWrappers[inspector];
                 Microsoft.Office.Tools.CustomTaskPane moCPanel = inspectorWrapper.TaskPane;
                 //set width of the panel
-                moCPanel.Width = 300;
+                if (moCPanel != null) moCPanel.Width = 300;
 
                 if (moCPanel != null)
                 {

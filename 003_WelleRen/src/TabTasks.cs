@@ -19,7 +19,7 @@ namespace WelleRen
             }
 
             Microsoft.Office.Tools.CustomTaskPane pane = wrapper.TaskPane;
-            pane.Width = 300;
+            if (pane != null) pane.Width = 300;
         
             if (pane != null)
             {
