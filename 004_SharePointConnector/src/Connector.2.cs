@@ -384,7 +384,7 @@ namespace SharePointConnector
 
         /// <summary>
         /// Checks in each file as a minor version without comments, using the saved credentials for
-        /// siteURL. A message box is shown after every file, even when the message is empty.
+        /// siteURL. A message box is shown after every file, stating whether its check-in succeeded.
         /// </summary>
         public static void CheckInFiles(List<string> files, string siteURL)
         {
@@ -397,7 +397,11 @@ namespace SharePointConnector
             foreach (string url in files)
             {
                 message = string.Empty;
-                Connector.CheckInFile(site.URL, site.UserID, site.Password, site.Domain,url, string.Empty, "Minor", out message);
+                bool? checkedIn = Connector.CheckInFile(site.URL, site.UserID, site.Password, site.Domain,url, string.Empty, "Minor", out message);
+                if (message == string.Empty)
+                {
+                    message = (checkedIn == true ? "Checked in: " : "Check-in failed: ") + url;
+                }
                 MessageBox.Show(message);
             }
         }
