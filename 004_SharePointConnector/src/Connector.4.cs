@@ -213,7 +213,7 @@ namespace SharePointConnector
                         // A favorite with a lookup URL queries with an empty list name, no folder
                         // option and no Where clause.
                         strDocLibName = string.Empty;
-                        lobjXMLQueryOptions.InnerXml += "<DateInUtc> True </DateInUtc>";
+                        lobjXMLQueryOptions.InnerXml = "<DateInUtc> True </DateInUtc>";
                     }
 
                     // Each change request is tried twice with at most 100 rows. A second failure
@@ -340,7 +340,7 @@ namespace SharePointConnector
 
                                 if (mstrInternalDocLibName != string.Empty)
                                 {
-                                    string subStr1 = strSTRFileURL.Substring(strSTRFileURL.IndexOf(mstrInternalDocLibName), strDocLibName.Length);
+                                    string subStr1 = strSTRFileURL.Substring(strSTRFileURL.IndexOf(mstrInternalDocLibName, StringComparison.OrdinalIgnoreCase), mstrInternalDocLibName.Length);
                                     string subStr2 = subStr1.TrimStart('/');
                                     listName = subStr2.TrimEnd('/');
                                     strSTRFileURL = strSTRFileURL.Replace(listName, strDocLibName);
@@ -854,7 +854,8 @@ namespace SharePointConnector
         }
 
         /// <summary>
-        /// Returns false only when the file read or both copy attempts throw. norvevikURL is filled
+        /// Returns false when the file read or both copy attempts throw, or when the service reports
+        /// an error for the item. norvevikURL is filled
         /// only by a successful first attempt, so a successful retry returns true with it empty.
         /// </summary>
         public static bool SPUploadFile(string pstrSiteURL, string pstrSourceFile, string pstrDestinationURL, string pstrLogin, string pstrPassword, string pstrDomain,out string norvevikURL)
@@ -898,6 +899,12 @@ namespace SharePointConnector
                     wsCopy.Timeout = int.MaxValue;
                     wsCopy.PreAuthenticate = true;
                     wsCopy.CopyIntoItems(pstrSourceFile, lstrDestinationFilePath, lobjFieldInformation1, bytes, out lstrOutResult);
+                }
+
+                if (lstrOutResult != null && lstrOutResult.Length > 0 && lstrOutResult[0].ErrorCode != CopyErrorCode.Success)
+                {
+                    Helper.WriteToLogFile(lstrOutResult[0].ErrorMessage, LoggingLevel.Error);
+                    return false;
                 }
 
                 return true;

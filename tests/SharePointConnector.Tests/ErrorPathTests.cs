@@ -53,5 +53,12 @@ namespace SharePointConnector.Tests
             Assert.False(Connector.UploadFile(Site, LocalFile("lost.txt", "lost"), Site + "/Docs/Missing", User, Password, Domain, ref lstrError));
             Assert.Contains("409", lstrError);
         }
+
+        [Fact]
+        public void SPUploadFile_IntoMissingFolder_GivesFalse()
+        {
+            string lstrURL;
+            Assert.False(Connector.SPUploadFile(Site, LocalFile("lost.txt", "lost"), Site + "/Docs/Missing", User, Password, Domain, out lstrURL));
+        }
     }
 }

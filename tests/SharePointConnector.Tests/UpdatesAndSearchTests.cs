@@ -34,6 +34,21 @@ namespace SharePointConnector.Tests
             Assert.NotEqual(lstrToken, lrow["LastUpdatedToken"]);
         }
 
+        [Fact]
+        public void GetUpdatesNew_OfLibraryWhoseInternalNameDiffers_GivesURLUnderDisplayName()
+        {
+            FavoriteUpdateTabData lobjFavorite = new FavoriteUpdateTabData
+            {
+                FavoriteName = "Shared", FavoriteURL = Site, FolderName = "Documents", SiteURL = Site,
+                SiteUserId = User, SitePassword = Password, SiteDomain = Domain, FollowProjDoc = true
+            };
+            Upload(Site + "/Documents", "a.txt", "a");
+
+            DataTable ldt = Connector.GetUpdatesNew(new List<FavoriteUpdateTabData> { lobjFavorite });
+
+            Assert.Equal(new[] { Site + "/documents/a.txt" }, ldt.Rows.Cast<DataRow>().Select(r => r["ows_FileRef"]));
+        }
+
         public static TheoryData<string, Func<string, string, string, string, string, DataTable>> Searches()
         {
             return new TheoryData<string, Func<string, string, string, string, string, DataTable>>

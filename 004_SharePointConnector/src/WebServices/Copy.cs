@@ -41,5 +41,32 @@ namespace SharePointConnector.WSCopy
         /// </summary>
         [XmlAttribute]
         public string DestinationUrl { get; set; }
+
+        /// <summary>
+        /// Whether the file was put at DestinationUrl.
+        /// </summary>
+        [XmlAttribute]
+        public CopyErrorCode ErrorCode { get; set; }
+
+        /// <summary>
+        /// Why it was not, when ErrorCode is not Success.
+        /// </summary>
+        [XmlAttribute]
+        public string ErrorMessage { get; set; }
+    }
+
+    /// <summary>
+    /// The outcome codes of one destination of CopyIntoItems.
+    /// </summary>
+    [XmlType(Namespace = "http://schemas.microsoft.com/sharepoint/soap/")]
+    public enum CopyErrorCode
+    {
+        Success,
+        DestinationInvalid,
+        DestinationMWS,
+        SourceInvalid,
+        DestinationCheckedOut,
+        InvalidUrl,
+        Unknown
     }
 }
