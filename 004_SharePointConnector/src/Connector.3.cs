@@ -771,6 +771,7 @@ namespace SharePointConnector
                         // library root.
                         if (lstrListName.ToLower() != lstrFolderPath.ToLower())
                         {
+                            SetInternalListName(lstrSiteURL, lstrListName, pstrLogin, pstrPassword, pstrDomain);
                             lstrFolderPath = GetFolderPath(lstrListName, lstrFolderPath);
 
                             string lsParentFolders = lstrFolderPath.TrimStart('/');

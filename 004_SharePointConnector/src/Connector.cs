@@ -502,6 +502,7 @@ namespace SharePointConnector
             if (lsDocLibraryName != string.Empty && lsfolderpath != null)
             {
                 lsfolderpath = lsfolderpath.Replace("%20", " ");
+                SetInternalListName(pstrSiteURL, lsDocLibraryName, pstrLogin, pstrPassword, pstrDomain);
                 // A folder path that differs from the library name is rewritten under the internal
                 // list name. An equal one means the library root is listed, with no Folder option.
                 if (lsDocLibraryName != lsfolderpath)
@@ -566,8 +567,8 @@ namespace SharePointConnector
                 }
             }
             // ldtListItems stays null when no reply came back or the reply had fewer than two
-            // tables, so this line then throws.
-            return ldtListItems.Rows.Count; 
+            // tables, so the count is then zero.
+            return ldtListItems != null ? ldtListItems.Rows.Count : 0; 
         }
         /// <summary>
         /// Get the Data in DocLibrary.
@@ -737,7 +738,9 @@ namespace SharePointConnector
                     }
                     // The InternalURL column is added before SetHeaders renames it to "Internal
                     // URL". The row loop writes to that final name. If the reply had fewer than
-                    // two tables, ldtListItems is null here and the catch returns null.
+                    // two tables, an empty table is used.
+                    if (ldtListItems == null)
+                        ldtListItems = new DataTable();
                     ldtListItems.Columns.Add(dcIntenalColumn);
                     PopulateLookUpDictionary(ldtListItems);
                     // SetHeaders renames ows_EncodedAbsUrl to "URL", which the row loop reads.
@@ -784,10 +787,9 @@ namespace SharePointConnector
                             {
                                 // Replaces the internal list-name segment with the display library
                                 // name so that the URL matches the local tree. The length used is
-                                // that of the display name, so it assumes both names are the same
-                                // length.
+                                // that of the internal name.
                                 string cleanPath = replacementURLLocalTree.Substring(replacementURLLocalTree.IndexOf(mstrInternalDocLibName),
-                                    lstrDocLibraryName.Length).TrimStart(new char[] { '/' });
+                                    mstrInternalDocLibName.Length).TrimStart(new char[] { '/' });
 
                                 string trailingSlash = cleanPath.TrimEnd(new char[] { '/' });
                                 if (trailingSlash != String.Empty)

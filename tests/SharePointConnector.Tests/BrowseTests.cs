@@ -103,5 +103,22 @@ namespace SharePointConnector.Tests
             Assert.Equal(new[] { "Reports", "q1.txt", "top.txt" }, Column(ldt, "Title").OrderBy(t => t, System.StringComparer.Ordinal));
             Assert.Equal(1, Connector.GetListItem(Site, Site + "/Docs/Reports", User, Password, Domain));
         }
+
+        [Fact]
+        public void GetListItems_AndGetListItem_OfEmptyLibrary_GiveNoRows()
+        {
+            Assert.Equal(0, Connector.GetListItems(Site, Site + "/Documents", User, Password, Domain).Rows.Count);
+            Assert.Equal(0, Connector.GetListItem(Site, Site + "/Documents", User, Password, Domain));
+        }
+
+        [Fact]
+        public void GetListItems_OfLibraryWhoseInternalNameDiffers_GivesURLUnderDisplayName()
+        {
+            Upload(Site + "/Documents", "a.txt", "a");
+
+            DataTable ldt = Connector.GetListItems(Site, Site + "/Documents", User, Password, Domain);
+
+            Assert.Equal(new[] { Site + "/Documents/a.txt" }, Column(ldt, "URL"));
+        }
     }
 }
