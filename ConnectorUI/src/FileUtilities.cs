@@ -99,7 +99,7 @@ namespace ConnectorUI
         public bool? CheckOutfiles(string[] lArrSelectedFiles)
         {
             string lstrErrorMessage = string.Empty;
-            bool? lblnIsValidURL = false;
+            bool? lblnResult = false;
 
             try
             {
@@ -109,7 +109,7 @@ namespace ConnectorUI
                 {
                     foreach (string s in lArrSelectedFiles)
                     {
-                        lblnIsValidURL = Connector.CheckOutFile(moCurrentSite.URL , 
+                        lblnResult = Connector.CheckOutFile(moCurrentSite.URL , 
                                                                 moCurrentSite.UserID , 
                                                                 moCurrentSite.Password , 
                                                                 moCurrentSite.Domain , 
@@ -123,9 +123,9 @@ namespace ConnectorUI
             catch (Exception ex)
             {
                 Helper.WriteToLogFile(ex.Message,LoggingLevel.Error);
-                lblnIsValidURL = false;
+                lblnResult = false;
             }
-            return lblnIsValidURL;
+            return lblnResult;
         }
 
         public void CheckInfiles(string lstrFileName, string lstrVersion)
@@ -212,7 +212,7 @@ namespace ConnectorUI
         public bool? DiscardCheckOutfiles(string[] lArrSelectedFiles)
         {
             string lstrErrorMessage = string.Empty;
-            bool? lblnIsValidURL = false;
+            bool? lblnResult = false;
             
             try
             {
@@ -222,7 +222,7 @@ namespace ConnectorUI
                 {
                     foreach (string s in lArrSelectedFiles)
                     {
-                        lblnIsValidURL = Connector.DiscardheckOutFile(   moCurrentSite.URL,
+                        lblnResult = Connector.DiscardheckOutFile(   moCurrentSite.URL,
                                                                             moCurrentSite.UserID ,
                                                                             moCurrentSite.Password,
                                                                             moCurrentSite.Domain, s, out lstrErrorMessage);
@@ -232,9 +232,9 @@ namespace ConnectorUI
             catch (Exception ex)
             {
                 Helper.WriteToLogFile(ex.Message, LoggingLevel.Error);
-                lblnIsValidURL = false;
+                lblnResult = false;
             }
-            return lblnIsValidURL;
+            return lblnResult;
         }
 
         public bool IsValidURLWebClient(string pstrUrl)
@@ -440,7 +440,7 @@ namespace ConnectorUI
             string lstrFilePath = string.Empty;
             string lstrFileName = string.Empty;
             Int32 lintIndex = -1;
-            object lobjMissingValue = null;
+            object lobjFileURL = null;
             object lobjFalsevalue = false;
             object lobjMissingValue1 = System.Reflection.Missing.Value;
             try
@@ -466,7 +466,7 @@ namespace ConnectorUI
 
                     lstrFileName = ReplaceSpecialCharacterofURL(Site, lstrFileName);
 
-                    lobjMissingValue = lstrFileName;
+                    lobjFileURL = lstrFileName;
 
                     moCurrentSite = Site;
                 }
@@ -476,7 +476,7 @@ namespace ConnectorUI
                     {
                         pstrFileName = ReplaceSpecialCharacterofURL(moCurrentSite, pstrFileName);
                     }
-                    lobjMissingValue = pstrFileName;
+                    lobjFileURL = pstrFileName;
                 }
 
                 lintIndex = pstrFileName.LastIndexOf(".");
@@ -495,11 +495,11 @@ namespace ConnectorUI
                 lobjDragNDrop.MainFrameControl = MainFrameControl;
                 lobjDragNDrop.SidePanelControl = SidePanelControl;
 
-                string lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjMissingValue.ToString());
+                string lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjFileURL.ToString());
 
                 if (lstrTempNorvevikURL != string.Empty)
                 {
-                    lobjMissingValue = Uri.EscapeUriString(lstrTempNorvevikURL);
+                    lobjFileURL = Uri.EscapeUriString(lstrTempNorvevikURL);
                 }
 
                 if (pblnIsNewFile)
@@ -556,13 +556,13 @@ namespace ConnectorUI
 
                                 Connector.CheckOutFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, SidePanelControl.FolderURL + "/" + pstrFileName, string.Empty,out ErrorMessage);
                                 SidePanelControl.RefreshList();
-                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjMissingValue.ToString());
+                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjFileURL.ToString());
                                 if (lstrTempNorvevikURL != string.Empty)
                                 {
-                                    lobjMissingValue = Uri.EscapeUriString(lstrTempNorvevikURL);
+                                    lobjFileURL = Uri.EscapeUriString(lstrTempNorvevikURL);
                                 }
                             }
-                            LaunchFile("WINWORD.EXE", lobjMissingValue.ToString(), pstrFileName);
+                            LaunchFile("WINWORD.EXE", lobjFileURL.ToString(), pstrFileName);
                         }
                         catch (COMException ex)
                         {
@@ -612,15 +612,15 @@ namespace ConnectorUI
                                 Connector.CheckOutFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, SidePanelControl.FolderURL + "/" + pstrFileName, string.Empty, out ErrorMessage);
 
                                 SidePanelControl.RefreshList();
-                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjMissingValue.ToString());
+                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjFileURL.ToString());
                                 if (lstrTempNorvevikURL != string.Empty)
                                 {
-                                    lobjMissingValue = lstrTempNorvevikURL;
+                                    lobjFileURL = lstrTempNorvevikURL;
                                 }
                             }
 
 
-                            LaunchFile("EXCEL.EXE", lobjMissingValue.ToString(), pstrFileName);
+                            LaunchFile("EXCEL.EXE", lobjFileURL.ToString(), pstrFileName);
                         }
                         catch (COMException ex)
                         {
@@ -660,14 +660,14 @@ namespace ConnectorUI
                                 Connector.CheckOutFile(moCurrentSite.URL, moCurrentSite.UserID, moCurrentSite.Password, moCurrentSite.Domain, SidePanelControl.FolderURL + "/" + pstrFileName, string.Empty,out ErrorMessage);
 
                                 SidePanelControl.RefreshList();
-                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjMissingValue.ToString());
+                                lstrTempNorvevikURL = URLLookUpDictionary.GetNorvevikURL(lobjFileURL.ToString());
                                 if (lstrTempNorvevikURL != string.Empty)
                                 {
-                                    lobjMissingValue = lstrTempNorvevikURL;
+                                    lobjFileURL = lstrTempNorvevikURL;
                                 }
                             }
 
-                            LaunchFile("POWERPNT.EXE", lobjMissingValue.ToString(), pstrFileName);
+                            LaunchFile("POWERPNT.EXE", lobjFileURL.ToString(), pstrFileName);
                         }
                         catch (COMException ex)
                         {
@@ -705,7 +705,7 @@ namespace ConnectorUI
                         else
                         {
                             moCurrentSite = Site;
-                            StartProcess(lobjMissingValue.ToString());
+                            StartProcess(lobjFileURL.ToString());
                         }
 
                         break;

@@ -1128,20 +1128,20 @@ namespace ConnectorUI
                                 // has passed, updates are checked now and the timer runs every 24
                                 // hours.
                                 TimeSpan timeSpan = new TimeSpan(DateTime.Now.Ticks - lastcheckedTile.Ticks);
-                                bool appcked = false;
+                                bool lblnChecked = false;
                                 if (timeSpan.Days>=1 )
                                 {
                                     isAutoCheckForUpgade = true;
                                     mnuCheckForUpdates_Click(null, null);
                                     mobjDocCogfig.Add(lstrFormName, mobjDocument.MissingRequiredProperty, mobjDocument.LibraryValidationRules, mobjDocument.OpenPropertyWindow, mobjDocument.DocumentLinkToOutlook, mobjDocument.PromptSaveAttachment, mobjDocument.UpdatesView, mobjDocument.CredentialConfiguration, mobjDocument.HTTPProxy, mobjDocument.HTTPProxyPort, mobjDocument.EnableProxyAuth, mobjDocument.UserName, mobjDocument.Password, mobjDocument.SSLProxy, mobjDocument.SSLProxyPort, mobjDocument.SocksProxy, mobjDocument.SocksProxyPort, mobjDocument.NoProxyHost, DateTime.Now.ToString());
-                                    appcked = true;
+                                    lblnChecked = true;
                                 }
                                 // The upgrade timer is static, so it is created only once for all
                                 // MainFrame instances in the process.
                                 if (mobjClientUpgradeTimer == null)
                                 {
                                     mobjClientUpgradeTimer = new DispatcherTimer();
-                                    if (!appcked)
+                                    if (!lblnChecked)
                                     {
                                         // Otherwise the first tick is scheduled for the rest of
                                         // the day. For example, 5 hours elapsed gives an interval

@@ -41,7 +41,7 @@ namespace ConnectorUI
             rbtDirectSetting.IsChecked = false;
             rbtManualSetting.IsChecked = false;
             //Disables Controls
-            EnableDisableControls();
+            DisableControls();
             // Edit and Remove start disabled; txtNoProxyForHost_TextChanged enables them once a
             // non-empty host list is loaded below.
             btnEdit.IsEnabled = false;
@@ -99,7 +99,7 @@ namespace ConnectorUI
         /// <summary>
         /// Disables controls based on the option
         /// </summary>
-        private void EnableDisableControls()
+        private void DisableControls()
         {
             // Unchecking authentication and clearing the credential boxes means switching to the
             // Windows or direct option drops any typed user name and password.
@@ -130,7 +130,7 @@ namespace ConnectorUI
         private void rbtWindowSetting_Checked(object sender, RoutedEventArgs e)
         {
             //Disables Controls
-            EnableDisableControls();
+            DisableControls();
 
             // Sets all three flags so only the chosen option stays checked.
             this.rbtWindowSetting.IsChecked = true;
@@ -144,7 +144,7 @@ namespace ConnectorUI
         private void rbtDirectSetting_Checked(object sender, RoutedEventArgs e)
         {
             //Disables Controls
-            EnableDisableControls();
+            DisableControls();
 
             this.rbtDirectSetting.IsChecked = true;
             this.rbtWindowSetting.IsChecked = false;
@@ -196,11 +196,11 @@ namespace ConnectorUI
                 }
                 else if (this.rbtManualSetting.IsChecked == true && this.rbtManualSetting.IsChecked != null)
                 {
-                    // IsTextNumeric returns true when the text holds any non-digit, so true means
+                    // HasNonDigit returns true when the text holds any non-digit, so true means
                     // an invalid port. It returns false for an empty string, hence the separate
                     // empty checks: "8080" passes, "80a" and "" are rejected.
-                    if (IsTextNumeric(txtHTTPProxyPort.Text) || this.txtHTTPProxy.Text == string.Empty || this.txtHTTPProxyPort.Text == string.Empty
-                        || IsTextNumeric(txtSSLProxyPort.Text) || IsTextNumeric(txtSocksProxyPort.Text))
+                    if (HasNonDigit(txtHTTPProxyPort.Text) || this.txtHTTPProxy.Text == string.Empty || this.txtHTTPProxyPort.Text == string.Empty
+                        || HasNonDigit(txtSSLProxyPort.Text) || HasNonDigit(txtSocksProxyPort.Text))
                     {
                         ConnectorHelper.ShowMessage("Please enter valid proxy information.", "Proxy Error", "OK", "Exclamation");
                         return;
@@ -240,9 +240,9 @@ namespace ConnectorUI
         }
 
         /// <summary>
-        /// Checks whether input text is numeric or not
+        /// Checks whether input text holds any character that is not a digit
         /// </summary>
-        private static bool IsTextNumeric(string str)
+        private static bool HasNonDigit(string str)
         {
             // Matches any single character outside 0-9, so "123" gives false and "12a" gives true.
             System.Text.RegularExpressions.Regex reg = new System.Text.RegularExpressions.Regex("[^0-9]");

@@ -131,7 +131,7 @@ namespace ConnectorUI
 
                 DateTime date2 = System.DateTime.Now;
                 TimeZone localTimeZone = TimeZone.CurrentTimeZone;
-                DateTime utcTime2 = localTimeZone.ToLocalTime(date2);
+                DateTime localTime2 = localTimeZone.ToLocalTime(date2);
 
 
                 for (int ir = 0; ir < pdtVersionHistoryDetails.Rows.Count; ir++)
@@ -162,8 +162,8 @@ namespace ConnectorUI
                     // ToLocalTime changes only values whose Kind is not already Local. The "-" to
                     // "/" replacement covers cultures whose date separator is a dash.
                     date2 = System.Convert.ToDateTime(pdtVersionHistoryDetails.Rows[ir]["createdRaw"].ToString());
-                    utcTime2 = localTimeZone.ToLocalTime(date2);
-                    string strDate2 = System.Convert.ToString(utcTime2.ToString("M/d/yy h:mm tt"));
+                    localTime2 = localTimeZone.ToLocalTime(date2);
+                    string strDate2 = System.Convert.ToString(localTime2.ToString("M/d/yy h:mm tt"));
                     objVersionHistoryGroupControl.lblDateTime.Content = strDate2.Replace("-", "/");
 
                     lstVersionHistory.Items.Add(objVersionHistoryGroupControl);
@@ -230,7 +230,7 @@ namespace ConnectorUI
 
                 DateTime date2 = System.DateTime.Now;
                 TimeZone localTimeZone = TimeZone.CurrentTimeZone;
-                DateTime utcTime2 = localTimeZone.ToLocalTime(date2);
+                DateTime localTime2 = localTimeZone.ToLocalTime(date2);
 
                 
                 // The loop walks backwards so the highest-sorted version comes first in the list.
@@ -253,8 +253,8 @@ namespace ConnectorUI
                     
 
                     date2 = System.Convert.ToDateTime(pdtVersionHistoryDetails.Rows[ir]["createdRaw"].ToString());
-                    utcTime2 = localTimeZone.ToLocalTime(date2);
-                    string strDate2 = System.Convert.ToString(utcTime2.ToString("M/d/yy h:mm tt"));
+                    localTime2 = localTimeZone.ToLocalTime(date2);
+                    string strDate2 = System.Convert.ToString(localTime2.ToString("M/d/yy h:mm tt"));
                     objVersionHistoryGroupControl.lblDateTime.Content = strDate2.Replace("-", "/");
 
                     lstVersionHistory.Items.Add(objVersionHistoryGroupControl);

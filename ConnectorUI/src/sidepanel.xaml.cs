@@ -1221,10 +1221,10 @@ namespace ConnectorUI
                                                         // "id;" and "name". A non-empty name part selects
                                                         // the icon variant with true, and an empty one the
                                                         // variant with false.
-                                                        string[] lstrtest = Regex.Split(locrowSearch["ows_CheckedOutUserId"].ToString().Trim(), "#");
-                                                        if (lstrtest.Length > 1)
+                                                        string[] larrCheckedOut = Regex.Split(locrowSearch["ows_CheckedOutUserId"].ToString().Trim(), "#");
+                                                        if (larrCheckedOut.Length > 1)
                                                         {
-                                                            if (lstrtest[1].Trim() != string.Empty)
+                                                            if (larrCheckedOut[1].Trim() != string.Empty)
                                                             { locrowSearch["Image"] = loListViewUI.GetBinaryDataFromImage(locrowSearch["Type"].ToString(), true); }
                                                             else
                                                             { locrowSearch["Image"] = loListViewUI.GetBinaryDataFromImage(locrowSearch["Type"].ToString(), false); }
