@@ -36,7 +36,7 @@ namespace SharePointConnector
         public static DataTable GetUpdatesNew(List<FavoriteUpdateTabData> lstFavoriteUpdateTabData,bool isFiltered = false)
         {            
             string strDocLibName = string.Empty;
-            string strFavoriteURLUpper = string.Empty;
+            string strFavoriteNorvevikURL = string.Empty;
             string strViewFields = string.Empty;
             string strsubString = string.Empty;
             string strQuery = string.Empty;
@@ -157,12 +157,12 @@ namespace SharePointConnector
                         strSTRFileURL = strSTRFileURL.ToLower().Replace(strDocLibName.ToLower(), mstrInternalDocLibName.ToLower());
                     }
 
-                    strFavoriteURLUpper = Utility.URLLookUpDictionary.GetNorvevikURL(strURL);
-                    if (strFavoriteURLUpper != string.Empty)
+                    strFavoriteNorvevikURL = Utility.URLLookUpDictionary.GetNorvevikURL(strURL);
+                    if (strFavoriteNorvevikURL != string.Empty)
                     {
                         // The list name returned here is discarded. Only the refreshed folder path
                         // is kept, and it is used when in filtered mode.
-                        GetListNameFromURL(strSiteURL, strFavoriteURLUpper, out strSTRFileURL);
+                        GetListNameFromURL(strSiteURL, strFavoriteNorvevikURL, out strSTRFileURL);
                         // With an empty shared token, the folder is fetched without a token.
                         // Otherwise, outside filtered mode, the shared token replaces the row's
                         // own token. In filtered mode strToken stays empty from the reset above,
@@ -177,7 +177,7 @@ namespace SharePointConnector
                         }
                     }
 
-                    if (strFavoriteURLUpper == string.Empty || isFiltered)
+                    if (strFavoriteNorvevikURL == string.Empty || isFiltered)
                         lstrCondition = lstrCondition + "<Contains><FieldRef Name='FileRef'/><Value Type='Note'>" + strSTRFileURL + "</Value></Contains>";
                     else
                         lstrCondition = lstrCondition + "<Contains><FieldRef Name='FileRef'/><Value Type='Note'>" + string.Empty + "</Value></Contains>";
@@ -187,7 +187,7 @@ namespace SharePointConnector
                     lstrCondition = string.Empty;
                     // The condition string built above is never empty, so the Where clause is set
                     // exactly when no lookup URL was found for the favorite.
-                    if (lstrWhere != string.Empty && strFavoriteURLUpper == string.Empty)
+                    if (lstrWhere != string.Empty && strFavoriteNorvevikURL == string.Empty)
                     {
                         lstrWhere = "<Where>" + lstrWhere + "</Where>";
                         lobjXMLQuery.InnerXml = lstrWhere;
@@ -200,7 +200,7 @@ namespace SharePointConnector
                     // RecursiveAll returns items in all subfolders, and None returns only the
                     // folder's direct items. DateInUtc asks for UTC dates, which the row loop
                     // converts to local time.
-                    if (strFavoriteURLUpper == string.Empty || isFiltered)
+                    if (strFavoriteNorvevikURL == string.Empty || isFiltered)
                     {
                         if (lblnFollowSubFolder == true)
                             lobjXMLQueryOptions.InnerXml = "<Folder>" + strSTRFileURL + "</Folder><ViewAttributes Scope='RecursiveAll'/>";
@@ -403,7 +403,7 @@ namespace SharePointConnector
                             }
                             // The shared token only advances when this call returned rows for a
                             // favorite that has a lookup URL. An empty result leaves it unchanged.
-                            if (!isFiltered && strFavoriteURLUpper != string.Empty)
+                            if (!isFiltered && strFavoriteNorvevikURL != string.Empty)
                             {
                                 allUpdatesToken = strTempToken;
                             }
@@ -525,19 +525,19 @@ namespace SharePointConnector
                 if (dtSearch != null && dtSearch.Rows.Count == 0)
                 {
                     DataRow row = dtSearch.NewRow();
-                    string lstrFavoriteURLUpper = null;
-                    string lstrFavoriteURLLower = Utility.URLLookUpDictionary.GetNorvevikURL(pstrSiteURL);
-                    if (lstrFavoriteURLLower != string.Empty)
+                    string lstrNoResultsMessage = null;
+                    string lstrSiteNorvevikURL = Utility.URLLookUpDictionary.GetNorvevikURL(pstrSiteURL);
+                    if (lstrSiteNorvevikURL != string.Empty)
                     {
-                        lstrFavoriteURLUpper = "No search results found for the keyword entered.";
+                        lstrNoResultsMessage = "No search results found for the keyword entered.";
                     }
                     else
                     {
-                        lstrFavoriteURLUpper = string.Format("No results. Please ensure {0} Indexing is turned on and has been run recently.", "SharePoint");
+                        lstrNoResultsMessage = string.Format("No results. Please ensure {0} Indexing is turned on and has been run recently.", "SharePoint");
                     }
                     // The table from the service has a "Title" column. DataTable column lookup
                     // ignores case when only one name matches, so "TITLE" resolves to it.
-                    row["TITLE"] = lstrFavoriteURLUpper;
+                    row["TITLE"] = lstrNoResultsMessage;
                     dtSearch.Rows.Add(row);
                 }
                 
@@ -621,17 +621,17 @@ namespace SharePointConnector
                 if (dtSearch != null && dtSearch.Rows.Count == 0)
                 {
                     DataRow lobjdr = dtSearch.NewRow();
-                    string lstrFavoriteURLUpper = null;
-                    string lstrFavoriteURLLower = Utility.URLLookUpDictionary.GetNorvevikURL(pstrSiteURL);
-                    if (lstrFavoriteURLLower != string.Empty)
+                    string lstrNoResultsMessage = null;
+                    string lstrSiteNorvevikURL = Utility.URLLookUpDictionary.GetNorvevikURL(pstrSiteURL);
+                    if (lstrSiteNorvevikURL != string.Empty)
                     {
-                        lstrFavoriteURLUpper = "No search results found for the keyword entered.";
+                        lstrNoResultsMessage = "No search results found for the keyword entered.";
                     }
                     else
                     {
-                        lstrFavoriteURLUpper = string.Format("No results. Please ensure {0} Indexing is turned on and has been run recently.", "SharePoint");
+                        lstrNoResultsMessage = string.Format("No results. Please ensure {0} Indexing is turned on and has been run recently.", "SharePoint");
                     }
-                    lobjdr["TITLE"] = lstrFavoriteURLUpper;
+                    lobjdr["TITLE"] = lstrNoResultsMessage;
                     dtSearch.Rows.Add(lobjdr);
                 }                
                 
