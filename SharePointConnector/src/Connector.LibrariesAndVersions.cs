@@ -135,7 +135,7 @@ namespace SharePointConnector
                     // The view keeps lists whose ServerTemplate is 101 or 109 and drops the list
                     // titled "Style Library". The filter is set on the view only, so the
                     // underlying table and the cache keep every list.
-                    dv.RowFilter = "Title <> 'Style Library' and ServerTemplate = " + Convert.ToInt32("101") + " or ServerTemplate = " + Convert.ToInt32("109");
+                    dv.RowFilter = "Title <> 'Style Library' and ServerTemplate = " + Constants.DOC_LIB_VALUE + " or ServerTemplate = " + Constants.PIC_LIB_VALUE;
 
                 }
                 Helper.WriteToLogFile(pstrSiteURL + " GetDocLibraries END : " + System.DateTime.Now.ToString("MM-dd-yyyy hh:mm:ss.fff"), LoggingLevel.DEBUG);
@@ -439,11 +439,11 @@ namespace SharePointConnector
                 // 1. Any other value sends an empty string.
                 if (pstrCheckInType == "Minor")
                 {
-                    strCheckInBit = "0";
+                    strCheckInBit = Constants.MINOR_CHECKIN_VALUE;
                 }
                 else if (pstrCheckInType == "Major")
                 {
-                    strCheckInBit = "1";
+                    strCheckInBit = Constants.MAJOR_CHECKIN_VALUE;
                 }
 
                 // Encoded spaces are decoded before the library name is located in the URL.

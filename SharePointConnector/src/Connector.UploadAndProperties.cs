@@ -115,13 +115,13 @@ namespace SharePointConnector
                 switch (pstrApproveOrReject)
                 {
                     case "Approved":
-                        lstrStatusValue = "0";
+                        lstrStatusValue = Constants.APPROVED_VALUE;
                         break;
                     case "Rejected":
-                        lstrStatusValue = "1";
+                        lstrStatusValue = Constants.REJECTED_VALUE;
                         break;
                     case "Pending":
-                        lstrStatusValue = "2";
+                        lstrStatusValue = Constants.PENDING_VALUE;
                         break;
                 }
 
@@ -585,7 +585,7 @@ namespace SharePointConnector
                     pstrItemURL = pstrItemURL.ToLower().Replace(lstrListName.ToLower(), mstrInternalDocLibName.ToLower());
                 }
 
-                lstrContentTypeId = "0x0101";
+                lstrContentTypeId = Constants.CONTENT_TYPE_ID;
 
                 try
                 {

@@ -141,31 +141,30 @@ namespace WelleRen
                 throw new Win32Exception(res);
             }
 
-            // Case numbers match the REG_* constants above.
             switch (type)
             {
-                case 0:
-                case 3:
+                case REG_NONE:
+                case REG_BINARY:
                     return data;
-                case 4:
+                case REG_DWORD:
                     // REG_DWORD is little-endian: bytes 01 02 00 00 give 0x0201 = 513.
                     return data[0] | (data[1] << 8) | (data[2] << 16) | (data[3] << 24);
-                case 5:
+                case REG_DWORD_BIG_ENDIAN:
                     // REG_DWORD_BIG_ENDIAN reverses the order: bytes 00 00 02 01 give 513.
                     return data[3] | (data[2] << 8) | (data[1] << 16) | (data[0] << 24);
-                case 11:
+                case REG_QWORD:
                     // The QWORD is built from two little-endian halves. Both are uint, so the low
                     // half is not sign-extended into the high 32 bits.
                     uint loword = (uint)(data[0] | (data[1] << 8) | (data[2] << 16) | (data[3] << 24));
                     uint hiword = (uint)(data[4] | (data[5] << 8) | (data[6] << 16) | (data[7] << 24));
                     return (((long)hiword) << 32) | loword;
-                case 1:
+                case REG_SZ:
                     // Drops the 2-byte UTF-16 terminator. For example, "ab" is stored as 6 bytes
                     // and 4 are decoded.
                     return Encoding.Unicode.GetString(data, 0, lpcbData - 2);
-                case 2:
+                case REG_EXPAND_SZ:
                     return Environment.ExpandEnvironmentVariables(Encoding.Unicode.GetString(data, 0, lpcbData));
-                case 7:
+                case REG_MULTI_SZ:
                     List<string> list = new List<string>();
                     string str = Encoding.Unicode.GetString(data, 0, lpcbData);
                     int start = 0;
