@@ -138,7 +138,7 @@ namespace ConnectorUI
 
             try
             {
-                // added for issue 23, where if file doesn't exist the action window was still appearing showing check in check out options with undefined version number
+                // if the file doesn't exist, the action window must not appear showing check in check out options with an undefined version number
 
                 //check that we have some input to work with before we show the Check In Check Out dialog
 
