@@ -538,11 +538,7 @@ namespace ConnectorUI
                                            ref lobjMissingValue1);
 
                                 lobjWordDoc.Close(ref lobjMissingValue1, ref lobjMissingValue1, ref lobjMissingValue1);
-                                object missing = System.Reflection.Missing.Value;
-                                object var = System.Reflection.Missing.Value;
-                                object lvai = System.Reflection.Missing.Value;
-
-                                lobjWordApp.Quit(ref missing, ref var, ref lvai);
+                                lobjWordApp.Quit(ref lobjMissingValue1, ref lobjMissingValue1, ref lobjMissingValue1);
 
 
                                 lobjDragNDrop.UploadFiles(lVarFiles);
@@ -906,8 +902,6 @@ namespace ConnectorUI
             string lstrFileURL = string.Empty;
             string lstrLocalSavePath = string.Empty;
             string lstrSampleSaveTile = string.Empty;
-            string lstrTypeCode = string.Empty;
-            string lstrDefaultSaveissue = string.Empty;
 
             try
             {
@@ -916,8 +910,6 @@ namespace ConnectorUI
                     lstrSampleSaveTile = pdtSharePointSiteDocLib.Rows[pdtintIndex]["Title"].ToString();
 
                     SaveFileDialog1.FileName = lstrSampleSaveTile;
-                    lstrDefaultSaveissue = SaveFileDialog1.FileName.Substring(SaveFileDialog1.FileName.LastIndexOf(".") + 1);
-                    lstrTypeCode = lstrSampleSaveTile.GetTypeCode().ToString();
                     if (SaveFileDialog1.ShowDialog() != true)
                     {
                         return;

@@ -132,11 +132,10 @@ namespace ConnectorUI
         {
             try
             {
-                string strInputValue = pstrVersionNo;
                 int intOutputValue = 0;
                 // TryParse leaves 0 for any non-numeric part, so "3b" or an empty part counts as
                 // 0.
-                int.TryParse(strInputValue, out intOutputValue);
+                int.TryParse(pstrVersionNo, out intOutputValue);
                 return intOutputValue;
             }
             catch (Exception)

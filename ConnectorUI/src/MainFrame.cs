@@ -412,8 +412,7 @@ namespace ConnectorUI
         /// <returns></returns>
         public string GetBreadcrumbPanelHeight()
         {
-            string lstrGridHeight = BreadCrumbRowDef.Height.ToString();
-            return lstrGridHeight;
+            return BreadCrumbRowDef.Height.ToString();
         }
 
         private void GridSplitter_PreviewMouseLeftButtonUp(object sender, MouseButtonEventArgs e)
@@ -993,7 +992,7 @@ namespace ConnectorUI
                 // Once a real site exists, the placeholder "Add Account" text item at index 0 is
                 // removed. It is only present when no sites were configured.
                 ComboBoxItem lboxItem = (ComboBoxItem)cmbSiteName.Items.GetItemAt(0);
-                object lstrContent = (object)lboxItem.Content;
+                object lstrContent = lboxItem.Content;
                 if (lstrContent is string && (string)lstrContent == "         Add Account")
                 {
                     cmbSiteName.Items.RemoveAt(0);
@@ -1958,10 +1957,9 @@ namespace ConnectorUI
         {
             try
             {
-                string lstrVersionNo = Convert.ToString(pstrVersionNo);
                 int lintConvertedValue = 0;
                 // A failed parse leaves the value at 0, so non-numeric version parts compare as 0.
-                int.TryParse(lstrVersionNo, out lintConvertedValue);
+                int.TryParse(pstrVersionNo, out lintConvertedValue);
                 return lintConvertedValue;
             }
             catch (Exception)

@@ -163,7 +163,7 @@ namespace ConnectorUI
         private void btnEdit_Click(object sender, RoutedEventArgs e)
         {
             string lstrFavoriteName = string.Empty;
-            int rowIndex = Convert.ToInt32(lstFavoriteContents.SelectedIndex);
+            int rowIndex = lstFavoriteContents.SelectedIndex;
             if (rowIndex < 0)
             {
                 return;
@@ -211,7 +211,7 @@ namespace ConnectorUI
             mobjUserFavorite = new UserFavorites(SidePanelControl, MainFrameControl);
             // The row is read before the confirmation dialog, so the name shown to the user is the
             // one that gets deleted.
-            DataRow row = mdtFavoriteDetails.Rows[Convert.ToInt32(lstFavoriteContents.SelectedIndex)];
+            DataRow row = mdtFavoriteDetails.Rows[lstFavoriteContents.SelectedIndex];
             lstrFavoriteName = row["Name"].ToString();
 
             page.Show("Do you want to delete '" + lstrFavoriteName + "' from favorites list?", "Delete Favorite?", "YesNo", "Question");

@@ -452,8 +452,7 @@ namespace ConnectorUI
                 {
                     if (Favorite.FollowUpdates == true)
                     {
-                        var Favorites = new FavoriteUpdateTabData();
-                        Favorites = this.CreateFavoriteListForSharepoint(Favorite);
+                        var Favorites = this.CreateFavoriteListForSharepoint(Favorite);
 
                         if (Favorites != null)
                         {
@@ -572,8 +571,7 @@ namespace ConnectorUI
                 {
                     if (Favorite.FollowUpdates == true)
                     {
-                        var Favorites = new FavoriteUpdateTabData();
-                        Favorites = this.CreateFavoriteListForSharepoint(Favorite);
+                        var Favorites = this.CreateFavoriteListForSharepoint(Favorite);
                         if (Favorites != null)
                         {
                             lobjFavoriteList.Add(Favorites);

@@ -326,8 +326,6 @@ namespace SharePointConnector
                     return dt;
                 }
 
-                DataTable dtDocLib = new DataTable();
-                dtDocLib = dvDocLib.Table;
 
 
                 for (int j = 0; j < dvDocLib.Count; j++)

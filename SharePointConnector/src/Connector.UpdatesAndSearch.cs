@@ -258,8 +258,7 @@ namespace SharePointConnector
                         strTempToken = lobjXMLNode.ChildNodes[1].Attributes["LastChangeToken"].Value;
                         XmlNode lobjXNode = lobjXMLNode.ChildNodes[3];
                         lobjds = NodeReader(lobjXNode);
-                        DataTable lobjdt1 = new DataTable();
-                        lobjdt1 = lobjds.Tables["row"];
+                        DataTable lobjdt1 = lobjds.Tables["row"];
                         lobjdt = new DataTable();
                         if (lobjdt1 != null)
                         {

@@ -752,7 +752,7 @@ namespace SharePointConnector
                 string norvevikURLroot = URLLookUpDictionary.GetNorvevikURL(pstrSiteURL);
                 if (ldtListItems != null && ldtListItems.Rows.Count > 0)
                 {
-                    DateTime tm1 = new DateTime();
+                    DateTime tm1;
                     DateTime modified;
                     TimeZone local;
                     DateTime localmodified;

@@ -188,9 +188,7 @@ namespace Utility
             MemoryStream loMemoryStream = new MemoryStream(lbEncryptedData);
             CryptoStream loCryptoStream = new CryptoStream(loMemoryStream, loAlgorithm.CreateDecryptor(lbKey, lbIV), CryptoStreamMode.Read);
             StreamReader loReader = new StreamReader(loCryptoStream);
-            string lstrPlainText = loReader.ReadToEnd();
-
-            return lstrPlainText;
+            return loReader.ReadToEnd();
         }
 
 

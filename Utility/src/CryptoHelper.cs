@@ -23,7 +23,7 @@ namespace Utility
 
             for (int liIndex = 0; liIndex < pabBinaryData.Length; liIndex++)
             {
-                int liDigit = int.Parse(pabBinaryData[liIndex].ToString());
+                int liDigit = pabBinaryData[liIndex];
                 loStringBuilder.Append(liDigit.ToString("X").PadLeft(2, '0'));
             }
             return loStringBuilder.ToString();
