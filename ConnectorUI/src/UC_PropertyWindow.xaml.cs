@@ -888,11 +888,11 @@ namespace ConnectorUI
                                 {
                                     System.TimeZone currentTimeZone = System.TimeZone.CurrentTimeZone;
                                     DateTime localTime = currentTimeZone.ToLocalTime(ldtDate);
-                                    ldrFileProperty["Property Value"] = Convert.ToString(localTime.ToString("M/d/yy h:mm tt"));
+                                    ldrFileProperty["Property Value"] = localTime.ToString("M/d/yy h:mm tt");
                                 }
                                 else
                                 {
-                                    ldrFileProperty["Property Value"] = Convert.ToString(ldtDate.ToString("M/d/yy h:mm tt"));
+                                    ldrFileProperty["Property Value"] = ldtDate.ToString("M/d/yy h:mm tt");
                                 }
                             }
                             else

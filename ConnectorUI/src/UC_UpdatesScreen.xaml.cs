@@ -169,7 +169,7 @@ namespace ConnectorUI
                             ////converting the Date in Proper format
                             localTime = Convert.ToDateTime(pdtFinalResult.Rows[lintCount]["ows_Modified"]);
 
-                            var lstrDateTime = Convert.ToString(localTime.ToString("M/d/yy h:mm tt"));
+                            var lstrDateTime = localTime.ToString("M/d/yy h:mm tt");
 
                             pdtFinalResult.Rows[lintCount]["ows_Modified"] = lstrDateTime.Replace('-', '/');
                         }

@@ -163,7 +163,7 @@ namespace ConnectorUI
                     // "/" replacement covers cultures whose date separator is a dash.
                     date2 = System.Convert.ToDateTime(pdtVersionHistoryDetails.Rows[ir]["createdRaw"].ToString());
                     localTime2 = localTimeZone.ToLocalTime(date2);
-                    string strDate2 = System.Convert.ToString(localTime2.ToString("M/d/yy h:mm tt"));
+                    string strDate2 = localTime2.ToString("M/d/yy h:mm tt");
                     objVersionHistoryGroupControl.lblDateTime.Content = strDate2.Replace("-", "/");
 
                     lstVersionHistory.Items.Add(objVersionHistoryGroupControl);
@@ -254,7 +254,7 @@ namespace ConnectorUI
 
                     date2 = System.Convert.ToDateTime(pdtVersionHistoryDetails.Rows[ir]["createdRaw"].ToString());
                     localTime2 = localTimeZone.ToLocalTime(date2);
-                    string strDate2 = System.Convert.ToString(localTime2.ToString("M/d/yy h:mm tt"));
+                    string strDate2 = localTime2.ToString("M/d/yy h:mm tt");
                     objVersionHistoryGroupControl.lblDateTime.Content = strDate2.Replace("-", "/");
 
                     lstVersionHistory.Items.Add(objVersionHistoryGroupControl);

@@ -1070,7 +1070,7 @@ namespace ConnectorUI
                                                 // and uses a 12-hour clock, so 14:05 shows as "2:05
                                                 // PM". Its "/" is the culture's date separator.
                                                 ltTime = lzTime.ToLocalTime(ltDate);
-                                                locrowSearch["ows_Modified"] = Convert.ToString(ltTime.ToString("M/d/yy h:mm tt"));
+                                                locrowSearch["ows_Modified"] = ltTime.ToString("M/d/yy h:mm tt");
 
                                                 //Get Author value from the string
                                                 string[] author = (string[])ldtSearch.Rows[lstrSRIndex]["Author"];
@@ -1193,10 +1193,10 @@ namespace ConnectorUI
                                                     // Unlike the mapped-site path, these dates are not
                                                     // converted to local time.
                                                     ltDate = Convert.ToDateTime(lstrRowSearch["ows_Modified"]);
-                                                    locrowSearch["ows_Modified"] = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt"));
+                                                    locrowSearch["ows_Modified"] = ltDate.ToString("M/d/yy h:mm tt");
 
                                                     ltDate = Convert.ToDateTime(lstrRowSearch["ows_Created"]);
-                                                    locrowSearch["ows_Created"] = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt"));
+                                                    locrowSearch["ows_Created"] = ltDate.ToString("M/d/yy h:mm tt");
 
                                                     locrowSearch["File_Size"] = locrowSearch["ows_FileSizeDisplay"];
                                                     // An empty extension marks a folder: folder icon, no
@@ -3292,7 +3292,7 @@ namespace ConnectorUI
                                 ltDate = Convert.ToDateTime(loitem.Row["ows_Created"]);
                                 // Replace turns '-' into '/' because the format's "/" is the
                                 // culture's date separator, which can be '-'.
-                                lstrCreatedDate = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt")).Replace('-', '/');
+                                lstrCreatedDate = ltDate.ToString("M/d/yy h:mm tt").Replace('-', '/');
                             }
                             catch (Exception)
                             {
@@ -3308,7 +3308,7 @@ namespace ConnectorUI
                             {
                                 DateTime ltDate;
                                 ltDate = Convert.ToDateTime(loitem.Row["ows_Modified"]);
-                                lstrModifiedDate = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt")).Replace('-', '/');
+                                lstrModifiedDate = ltDate.ToString("M/d/yy h:mm tt").Replace('-', '/');
                             }
                             catch (Exception)
                             {
@@ -3338,7 +3338,7 @@ namespace ConnectorUI
                                 {
                                     DateTime ltDate;
                                     ltDate = Convert.ToDateTime(loitem.Row["ows_Modified"]);
-                                    lstrModifiedDate = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt")).Replace('-', '/');
+                                    lstrModifiedDate = ltDate.ToString("M/d/yy h:mm tt").Replace('-', '/');
                                 }
                                 catch (Exception)
                                 {
@@ -3360,7 +3360,7 @@ namespace ConnectorUI
                                 {
                                     DateTime ltDate;
                                     ltDate = Convert.ToDateTime(loitem.Row["ows_Created"]);
-                                    lstrCreatedDate = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt")).Replace('-', '/');
+                                    lstrCreatedDate = ltDate.ToString("M/d/yy h:mm tt").Replace('-', '/');
                                 }
                                 catch (Exception)
                                 {
@@ -3375,7 +3375,7 @@ namespace ConnectorUI
                                 {
                                     DateTime ltDate;
                                     ltDate = Convert.ToDateTime(loitem.Row["ows_Modified"]);
-                                    lstrModifiedDate = Convert.ToString(ltDate.ToString("M/d/yy h:mm tt")).Replace('-', '/');
+                                    lstrModifiedDate = ltDate.ToString("M/d/yy h:mm tt").Replace('-', '/');
                                 }
                                 catch (Exception)
                                 {

@@ -369,7 +369,7 @@ namespace SharePointConnector
                             lobjdr["ModifiedDate"] = Convert.ToDateTime(lobjdr["ows_Modified"]);
                             dt = Convert.ToDateTime(lobjdr["ows_Modified"]);
                             localTime = zone.ToLocalTime(dt);                            
-                            string strmodifiedDate = Convert.ToString(localTime.ToString("M/d/yy h:mm tt"));
+                            string strmodifiedDate = localTime.ToString("M/d/yy h:mm tt");
                             // The custom format's '/' is replaced by the culture's date separator.
                             // This Replace turns a '-' separator back into '/', so "3-4-24"
                             // becomes "3/4/24".

@@ -811,7 +811,7 @@ namespace SharePointConnector
                         // the whole listing.
                         tm1 = Convert.ToDateTime(dr["ows_Modified"]);
                         localmodified = local.ToLocalTime(tm1);
-                        modifiedDateString = Convert.ToString(localmodified.ToString("M/d/yy h:mm tt"));
+                        modifiedDateString = localmodified.ToString("M/d/yy h:mm tt");
                         // The Replace turns '-' into '/' so the text keeps slashes even when the
                         // culture's date separator is a dash.
                         modifiedDateString = modifiedDateString.Replace('-', '/');
@@ -822,7 +822,7 @@ namespace SharePointConnector
                         {
                             tm1 = Convert.ToDateTime(dr["ows_Created"]);
                             localmodified = local.ToLocalTime(tm1);
-                            modifiedDateString = Convert.ToString(localmodified.ToString("M/d/yy h:mm tt"));
+                            modifiedDateString = localmodified.ToString("M/d/yy h:mm tt");
                             modifiedDateString = modifiedDateString.Replace('-', '/');
                             dr["ows_Created"] = modifiedDateString;
                         }
