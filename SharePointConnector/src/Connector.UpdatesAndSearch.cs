@@ -732,23 +732,23 @@ namespace SharePointConnector
         /// </summary>
         private static void AddNewColumn(DataTable pdtQueryResult)
         {
-            DataColumn dcCheck = new DataColumn("File_Size");
-            pdtQueryResult.Columns.Add(dcCheck);
+            DataColumn dcFileSize = new DataColumn("File_Size");
+            pdtQueryResult.Columns.Add(dcFileSize);
 
-            DataColumn dcCheck3 = new DataColumn("Type");
-            pdtQueryResult.Columns.Add(dcCheck3);
+            DataColumn dcType = new DataColumn("Type");
+            pdtQueryResult.Columns.Add(dcType);
 
-            DataColumn dcCheck5 = new DataColumn("TITLE");
-            pdtQueryResult.Columns.Add(dcCheck5);
+            DataColumn dcTitleUpper = new DataColumn("TITLE");
+            pdtQueryResult.Columns.Add(dcTitleUpper);
 
-            DataColumn dcCheck4 = new DataColumn("Title");
-            pdtQueryResult.Columns.Add(dcCheck4);
+            DataColumn dcTitle = new DataColumn("Title");
+            pdtQueryResult.Columns.Add(dcTitle);
 
-            DataColumn dcCheck6 = new DataColumn("Modified");
-            pdtQueryResult.Columns.Add(dcCheck6);
+            DataColumn dcModified = new DataColumn("Modified");
+            pdtQueryResult.Columns.Add(dcModified);
 
-            DataColumn dcCheck7 = new DataColumn("Modified By");
-            pdtQueryResult.Columns.Add(dcCheck7);
+            DataColumn dcModifiedBy = new DataColumn("Modified By");
+            pdtQueryResult.Columns.Add(dcModifiedBy);
 
             DataColumn dcURL = new DataColumn("URL");
             pdtQueryResult.Columns.Add(dcURL);
