@@ -33,8 +33,8 @@ namespace ConnectorUI
         private Site moCurrentSite = null;
         private string mstrCurrentFolder;
         public  CheckInVersion moChkInVersion;
-        private double lintCurrentVersion;
-        private double lintMajorVersion;
+        private double mdblCurrentVersion;
+        private double mdblMajorVersion;
         private double ldSelectedVersion;
         public  bool lblnOkClick;
         private bool lblnKeepCheckOut;
@@ -144,11 +144,11 @@ namespace ConnectorUI
 
                 if (lstrFileName != string.Empty && lstrVersion != string.Empty)
                 {
-                    lintMajorVersion = Convert.ToDouble( Convert.ToInt32( lintCurrentVersion) + 1 );
+                    mdblMajorVersion = Convert.ToDouble( Convert.ToInt32( mdblCurrentVersion) + 1 );
 
                     moChkInVersion = new CheckInVersion();
                     moChkInVersion.MinorVersion = Convert.ToDouble( lstrVersion) ;
-                    moChkInVersion.MajorVersion = lintMajorVersion;
+                    moChkInVersion.MajorVersion = mdblMajorVersion;
                     moChkInVersion.SidePanelControl = this.SidePanelControl;
                     moChkInVersion.SelectedFileURL = lstrFileName;
                     moChkInVersion.SubmitClicked += new EventHandler(moChkInVersion_SubmitClicked);

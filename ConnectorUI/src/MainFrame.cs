@@ -992,8 +992,8 @@ namespace ConnectorUI
                 // Once a real site exists, the placeholder "Add Account" text item at index 0 is
                 // removed. It is only present when no sites were configured.
                 ComboBoxItem lboxItem = (ComboBoxItem)cmbSiteName.Items.GetItemAt(0);
-                object lstrContent = lboxItem.Content;
-                if (lstrContent is string && (string)lstrContent == "         Add Account")
+                object lobjContent = lboxItem.Content;
+                if (lobjContent is string && (string)lobjContent == "         Add Account")
                 {
                     cmbSiteName.Items.RemoveAt(0);
                 }

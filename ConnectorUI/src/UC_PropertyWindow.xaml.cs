@@ -754,9 +754,9 @@ namespace ConnectorUI
                 if (TypeOfProperty == "Show All Properties")
                 {
                     //Insert the approve status and approver comments as the first rows...
-                    DataRow lstrNewRow = mdtProperties.NewRow();
-                    lstrNewRow["ID"] = System.Guid.NewGuid().ToString();
-                    lstrNewRow["DisplayName"] = "Approval Status";
+                    DataRow ldrNewRow = mdtProperties.NewRow();
+                    ldrNewRow["ID"] = System.Guid.NewGuid().ToString();
+                    ldrNewRow["DisplayName"] = "Approval Status";
 
                     // Codes map 0 to Approved, 1 to Rejected and 2 to Pending. Any other value,
                     // including an empty one, shows as Pending.
@@ -775,23 +775,23 @@ namespace ConnectorUI
                             lstrApprovalValue = "Pending";
                             break;
                     }
-                    lstrNewRow["Value"] = lstrApprovalValue;
-                    lstrNewRow["Type"] = "Text";
-                    lstrNewRow["ReadOnly"] = "TRUE";
-                    lstrNewRow["SPActualName"] = lstrApprovActualName;
-                    lstrNewRow["Required"] = "FALSE";
-                    mdtPropertiesTable.Rows.InsertAt(lstrNewRow, 0);
+                    ldrNewRow["Value"] = lstrApprovalValue;
+                    ldrNewRow["Type"] = "Text";
+                    ldrNewRow["ReadOnly"] = "TRUE";
+                    ldrNewRow["SPActualName"] = lstrApprovActualName;
+                    ldrNewRow["Required"] = "FALSE";
+                    mdtPropertiesTable.Rows.InsertAt(ldrNewRow, 0);
 
-                    lstrNewRow = mdtProperties.NewRow();
-                    lstrNewRow["ID"] = System.Guid.NewGuid().ToString();
-                    lstrNewRow["DisplayName"] = "Approver Comments";
-                    lstrNewRow["Value"] = lstrApproveComments;
-                    lstrNewRow["Type"] = "Text";
-                    lstrNewRow["ReadOnly"] = "TRUE";
-                    lstrNewRow["SPActualName"] = lstrApprvComActualName;
-                    lstrNewRow["Required"] = "FALSE";
+                    ldrNewRow = mdtProperties.NewRow();
+                    ldrNewRow["ID"] = System.Guid.NewGuid().ToString();
+                    ldrNewRow["DisplayName"] = "Approver Comments";
+                    ldrNewRow["Value"] = lstrApproveComments;
+                    ldrNewRow["Type"] = "Text";
+                    ldrNewRow["ReadOnly"] = "TRUE";
+                    ldrNewRow["SPActualName"] = lstrApprvComActualName;
+                    ldrNewRow["Required"] = "FALSE";
 
-                    mdtPropertiesTable.Rows.InsertAt(lstrNewRow, 1);
+                    mdtPropertiesTable.Rows.InsertAt(ldrNewRow, 1);
                 }
             }
         }

@@ -943,25 +943,25 @@ namespace ConnectorUI
 
                 if (lstrNavigationURLSearch.Length > 0)
                 {
-                    for (int lstrLocalIndex = 0; lstrLocalIndex < lstrNavigationURLSearch.Length; lstrLocalIndex++)
+                    for (int lintLocalIndex = 0; lintLocalIndex < lstrNavigationURLSearch.Length; lintLocalIndex++)
                     {
                         // Stops at the first search-label segment, so the result is the path up to
                         // the search folder.
-                        if (lstrNavigationURLSearch[lstrLocalIndex].Trim().ToUpper().StartsWith("DOCUMENTS SEARCH FOR")
-                            || lstrNavigationURLSearch[lstrLocalIndex].Trim().ToUpper().StartsWith("RECENT 250 MATCHING RESULTS"))
+                        if (lstrNavigationURLSearch[lintLocalIndex].Trim().ToUpper().StartsWith("DOCUMENTS SEARCH FOR")
+                            || lstrNavigationURLSearch[lintLocalIndex].Trim().ToUpper().StartsWith("RECENT 250 MATCHING RESULTS"))
                         {
                             break;
                         }
-                        else if (lstrNavigationURLSearch[lstrLocalIndex].Trim() != string.Empty)
+                        else if (lstrNavigationURLSearch[lintLocalIndex].Trim() != string.Empty)
                         {
 
                             if (lstrCurrentDocLibrary.Trim() == string.Empty)
                             {
-                                lstrCurrentDocLibrary = lstrCurrentDocLibrary + lstrNavigationURLSearch[lstrLocalIndex].Trim() + "/";
+                                lstrCurrentDocLibrary = lstrCurrentDocLibrary + lstrNavigationURLSearch[lintLocalIndex].Trim() + "/";
                             }
                             else
                             {
-                                lstrCurrentDocLibrary = lstrCurrentDocLibrary + "/" + lstrNavigationURLSearch[lstrLocalIndex].Trim();
+                                lstrCurrentDocLibrary = lstrCurrentDocLibrary + "/" + lstrNavigationURLSearch[lintLocalIndex].Trim();
                             }
                         }
                     }
@@ -997,10 +997,10 @@ namespace ConnectorUI
                         {
                             // The loop does not stop at a match, so the last search-label segment
                             // wins.
-                            for (int lstrLocalIndex = 0; lstrLocalIndex < mstrNavigateURLSearch.Length; lstrLocalIndex++)
+                            for (int lintLocalIndex = 0; lintLocalIndex < mstrNavigateURLSearch.Length; lintLocalIndex++)
                             {
-                                if (mstrNavigateURLSearch[lstrLocalIndex].Trim().ToUpper().StartsWith("DOCUMENTS SEARCH FOR")
-                                    || mstrNavigateURLSearch[lstrLocalIndex].Trim().ToUpper().StartsWith("RECENT 250 MATCHING RESULTS"))
+                                if (mstrNavigateURLSearch[lintLocalIndex].Trim().ToUpper().StartsWith("DOCUMENTS SEARCH FOR")
+                                    || mstrNavigateURLSearch[lintLocalIndex].Trim().ToUpper().StartsWith("RECENT 250 MATCHING RESULTS"))
                                 {
                                     // The term is the text between the first pair of apostrophes.
                                     // For example, "Documents search for 'budget'" splits into
@@ -1008,7 +1008,7 @@ namespace ConnectorUI
                                     // "budget". When no segment matches, mstrNavigateSearch stays
                                     // null, the Length test below throws into the catch, and no UI
                                     // update is queued.
-                                    mstrNavigateSearch = Regex.Split(mstrNavigateURLSearch[lstrLocalIndex].Trim(), "'");
+                                    mstrNavigateSearch = Regex.Split(mstrNavigateURLSearch[lintLocalIndex].Trim(), "'");
                                 }
                             }
                         }
@@ -1050,20 +1050,20 @@ namespace ConnectorUI
                                         {
                                             mstrSearchMessage = string.Empty;
                                             loListViewUI = new ListViewUI();
-                                            for (int lstrSRIndex = 0; lstrSRIndex < ldtSearch.Rows.Count; lstrSRIndex++)
+                                            for (int lintSRIndex = 0; lintSRIndex < ldtSearch.Rows.Count; lintSRIndex++)
                                             {
                                                 DataRow locrowSearch = mdtSearch.NewRow();
                                                 // Copying ItemArray fills the shared columns first,
                                                 // and the named assignments below overwrite the
                                                 // display columns.
-                                                locrowSearch.ItemArray = ldtSearch.Rows[lstrSRIndex].ItemArray;
-                                                locrowSearch["File_Size"] = ldtSearch.Rows[lstrSRIndex]["Size"];
+                                                locrowSearch.ItemArray = ldtSearch.Rows[lintSRIndex].ItemArray;
+                                                locrowSearch["File_Size"] = ldtSearch.Rows[lintSRIndex]["Size"];
                                                 // Size must parse as Int64, which GetFileSize then
                                                 // turns into display text.
                                                 locrowSearch["File_Size"] = loListViewUI.GetFileSize(Convert.ToInt64(locrowSearch["File_Size"].ToString().Trim()));
                                                 locrowSearch["Type"] = "DOCUMENT";
 
-                                                locrowSearch["ows_Modified"] = ldtSearch.Rows[lstrSRIndex]["Write"];
+                                                locrowSearch["ows_Modified"] = ldtSearch.Rows[lintSRIndex]["Write"];
                                                 ltDate = Convert.ToDateTime(locrowSearch["ows_Modified"]);
                                                 // TimeZone.ToLocalTime treats a value whose Kind is
                                                 // not Local as UTC. The format drops leading zeros
@@ -1073,13 +1073,13 @@ namespace ConnectorUI
                                                 locrowSearch["ows_Modified"] = ltTime.ToString("M/d/yy h:mm tt");
 
                                                 //Get Author value from the string
-                                                string[] author = (string[])ldtSearch.Rows[lstrSRIndex]["Author"];
+                                                string[] author = (string[])ldtSearch.Rows[lintSRIndex]["Author"];
                                                 // Author holds a string array, and only its first
                                                 // entry is shown.
                                                 locrowSearch["ows_Editor"] = author[0];
-                                                locrowSearch["Title"] = ldtSearch.Rows[lstrSRIndex]["Title"];
-                                                locrowSearch["URL"] = ldtSearch.Rows[lstrSRIndex]["Path"];
-                                                string lstrDocIcon = ldtSearch.Rows[lstrSRIndex]["Path"].ToString();
+                                                locrowSearch["Title"] = ldtSearch.Rows[lintSRIndex]["Title"];
+                                                locrowSearch["URL"] = ldtSearch.Rows[lintSRIndex]["Path"];
+                                                string lstrDocIcon = ldtSearch.Rows[lintSRIndex]["Path"].ToString();
                                                 // The extension is the text after the last '.', so
                                                 // "a/b/report.docx" gives "docx". With no '.',
                                                 // LastIndexOf returns -1, +1 makes it 0, and the
@@ -1088,7 +1088,7 @@ namespace ConnectorUI
                                                 locrowSearch["Image"] = loListViewUI.GetBinaryDataFromImage(locrowSearch["ows_DocIcon"].ToString(), false);
                                                 // WorkId fills ows_ID, so GetFilteredDataTable keeps
                                                 // these rows.
-                                                locrowSearch["ows_ID"] = ldtSearch.Rows[lstrSRIndex]["WorkId"];
+                                                locrowSearch["ows_ID"] = ldtSearch.Rows[lintSRIndex]["WorkId"];
                                                 mdtSearch.Rows.Add(locrowSearch);
                                             }
                                         }
@@ -1160,42 +1160,42 @@ namespace ConnectorUI
                                         {
                                             mstrSearchMessage = string.Empty;
                                             loListViewUI = new ListViewUI();
-                                            for (int lstrSRIndex = 0; lstrSRIndex < ldtSearch.Rows.Count; lstrSRIndex++)
+                                            for (int lintSRIndex = 0; lintSRIndex < ldtSearch.Rows.Count; lintSRIndex++)
                                             {
                                                 // An exact, case-sensitive match on the trimmed
                                                 // search URL. Hits without a matching list item are
                                                 // left out.
                                                 var lstrSearchResultTitle =
                                                          from row in dtShrpData.AsEnumerable()
-                                                         where row.Field<string>("Internal URL") == ldtSearch.Rows[lstrSRIndex]["URL"].ToString().Trim()
+                                                         where row.Field<string>("Internal URL") == ldtSearch.Rows[lintSRIndex]["URL"].ToString().Trim()
                                                          select row;
 
-                                                DataRow[] lstrSearchResultURLCollection = lstrSearchResultTitle.Select(row => row).ToArray();
+                                                DataRow[] larrSearchResultRows = lstrSearchResultTitle.Select(row => row).ToArray();
 
-                                                if (lstrSearchResultURLCollection.Length > 0)
+                                                if (larrSearchResultRows.Length > 0)
                                                 {
                                                     // When several list items share the URL, the first
                                                     // is used.
-                                                    DataRow lstrRowSearch = lstrSearchResultURLCollection[0];
+                                                    DataRow ldrRowSearch = larrSearchResultRows[0];
                                                     DataRow locrowSearch = mdtSearch.NewRow();
-                                                    locrowSearch.ItemArray = ldtSearch.Rows[lstrSRIndex].ItemArray;
+                                                    locrowSearch.ItemArray = ldtSearch.Rows[lintSRIndex].ItemArray;
 
-                                                    locrowSearch["ows_ID"] = lstrRowSearch["ows_ID"];
-                                                    locrowSearch["ows__Level"] = lstrRowSearch["ows__Level"];
-                                                    locrowSearch["ows__UIVersionString"] = lstrRowSearch["ows__UIVersionString"];
-                                                    locrowSearch["URL"] = lstrRowSearch["URL"];
-                                                    string[] lstrAuthorValues = (string[])ldtSearch.Rows[lstrSRIndex]["Author"];
+                                                    locrowSearch["ows_ID"] = ldrRowSearch["ows_ID"];
+                                                    locrowSearch["ows__Level"] = ldrRowSearch["ows__Level"];
+                                                    locrowSearch["ows__UIVersionString"] = ldrRowSearch["ows__UIVersionString"];
+                                                    locrowSearch["URL"] = ldrRowSearch["URL"];
+                                                    string[] lstrAuthorValues = (string[])ldtSearch.Rows[lintSRIndex]["Author"];
                                                     // The author comes from the search result; the
                                                     // editor and dates come from the list item.
                                                     locrowSearch["ows_Author"] = getNameFromFormattedString(lstrAuthorValues[0].Trim(), "#");
-                                                    locrowSearch["ows_Editor"] = getNameFromFormattedString(lstrRowSearch["ows_Editor"].ToString().Trim(), "#");
+                                                    locrowSearch["ows_Editor"] = getNameFromFormattedString(ldrRowSearch["ows_Editor"].ToString().Trim(), "#");
 
                                                     // Unlike the mapped-site path, these dates are not
                                                     // converted to local time.
-                                                    ltDate = Convert.ToDateTime(lstrRowSearch["ows_Modified"]);
+                                                    ltDate = Convert.ToDateTime(ldrRowSearch["ows_Modified"]);
                                                     locrowSearch["ows_Modified"] = ltDate.ToString("M/d/yy h:mm tt");
 
-                                                    ltDate = Convert.ToDateTime(lstrRowSearch["ows_Created"]);
+                                                    ltDate = Convert.ToDateTime(ldrRowSearch["ows_Created"]);
                                                     locrowSearch["ows_Created"] = ltDate.ToString("M/d/yy h:mm tt");
 
                                                     locrowSearch["File_Size"] = locrowSearch["ows_FileSizeDisplay"];
@@ -1213,7 +1213,7 @@ namespace ConnectorUI
                                                         locrowSearch["ows_DocIcon"] = locrowSearch["Type"];
 
                                                         if (dtShrpData.Columns.Contains("ows_CheckedOutUserId"))
-                                                        { locrowSearch["ows_CheckedOutUserId"] = lstrRowSearch["ows_CheckedOutUserId"].ToString().Trim(); }
+                                                        { locrowSearch["ows_CheckedOutUserId"] = ldrRowSearch["ows_CheckedOutUserId"].ToString().Trim(); }
                                                         else
                                                         { locrowSearch["ows_CheckedOutUserId"] = "83;#"; }
 
@@ -1621,9 +1621,9 @@ namespace ConnectorUI
             // leaves mintRowCount at 17.
             DataTable pdtSearchDataCopy2 = pdtSearchDataCopy.Clone();
             int lRowCount = pdtSearchDataCopy.Rows.Count;
-            for (int lstrSRIndex = 0; lstrSRIndex < pintRowCount; lstrSRIndex++)
+            for (int lintSRIndex = 0; lintSRIndex < pintRowCount; lintSRIndex++)
             {
-                pdtSearchDataCopy2.ImportRow(pdtSearchDataCopy.Rows[lstrSRIndex]);
+                pdtSearchDataCopy2.ImportRow(pdtSearchDataCopy.Rows[lintSRIndex]);
             }
             mintRowCount = lRowCount - pintRowCount;
             // The shown part is re-sorted by the last clicked header.
@@ -1862,9 +1862,9 @@ namespace ConnectorUI
                                 // Without a kind suffix, a URL counts as a main site only when it
                                 // appears in the comma-separated list; anything else is listed as
                                 // a folder.
-                                for (int lstrCSIndex = 0; lstrCSIndex < lstrNavigateCSites.Length; lstrCSIndex++)
+                                for (int lintCSIndex = 0; lintCSIndex < lstrNavigateCSites.Length; lintCSIndex++)
                                 {
-                                    if (lstrNavigateCSites[lstrCSIndex].Trim().ToUpper() == mstrNavigateURL[0].Trim().ToUpper())
+                                    if (lstrNavigateCSites[lintCSIndex].Trim().ToUpper() == mstrNavigateURL[0].Trim().ToUpper())
                                     {
                                         mblnSiteExists = true;
                                     }

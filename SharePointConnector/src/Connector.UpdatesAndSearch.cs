@@ -875,7 +875,7 @@ namespace SharePointConnector
                 string[] lstrDestinationFilePath = new string[] { pstrDestinationURL };
                 CopyResult lobjCopyResult = new CopyResult();
                 CopyResult lobjCopyResult2 = new CopyResult();
-                CopyResult[] lstrOutResult = new CopyResult[] { lobjCopyResult, lobjCopyResult2 };
+                CopyResult[] larrCopyResult = new CopyResult[] { lobjCopyResult, lobjCopyResult2 };
                 FieldInformation[] lobjFieldInformation1 = null;
 
                 // The whole file is read into memory. A length beyond Int32.MaxValue throws here,
@@ -890,19 +890,19 @@ namespace SharePointConnector
                 {
                     wsCopy.Timeout = int.MaxValue;
                     wsCopy.PreAuthenticate = true;
-                    wsCopy.CopyIntoItems(pstrSourceFile, lstrDestinationFilePath, lobjFieldInformation1, bytes, out lstrOutResult);
-                    norvevikURL = lstrOutResult[0].DestinationUrl;
+                    wsCopy.CopyIntoItems(pstrSourceFile, lstrDestinationFilePath, lobjFieldInformation1, bytes, out larrCopyResult);
+                    norvevikURL = larrCopyResult[0].DestinationUrl;
                 }
                 catch
                 {
                     wsCopy.Timeout = int.MaxValue;
                     wsCopy.PreAuthenticate = true;
-                    wsCopy.CopyIntoItems(pstrSourceFile, lstrDestinationFilePath, lobjFieldInformation1, bytes, out lstrOutResult);
+                    wsCopy.CopyIntoItems(pstrSourceFile, lstrDestinationFilePath, lobjFieldInformation1, bytes, out larrCopyResult);
                 }
 
-                if (lstrOutResult != null && lstrOutResult.Length > 0 && lstrOutResult[0].ErrorCode != CopyErrorCode.Success)
+                if (larrCopyResult != null && larrCopyResult.Length > 0 && larrCopyResult[0].ErrorCode != CopyErrorCode.Success)
                 {
-                    Helper.WriteToLogFile(lstrOutResult[0].ErrorMessage, LoggingLevel.Error);
+                    Helper.WriteToLogFile(larrCopyResult[0].ErrorMessage, LoggingLevel.Error);
                     return false;
                 }
 
