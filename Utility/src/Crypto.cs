@@ -381,8 +381,6 @@ namespace Utility
             byte[] lbKey;
             byte[] lbIV;
             CryptoStream loCryptoStream;
-            StreamReader loStreamReader;
-            StreamWriter loStreamWriter;
             SymmetricAlgorithm loAlgorithm;
 
             //Convert the key and initialization vector to byte arrays
@@ -399,8 +397,6 @@ namespace Utility
             //Get the algorithm object
             loAlgorithm = CryptoHelper.GetSymmetricAlgorithmObject(poAlgorithmType);
             loCryptoStream = new CryptoStream(loFileStreamIn, loAlgorithm.CreateDecryptor(lbKey, lbIV), CryptoStreamMode.Read);
-            loStreamReader = new StreamReader(loCryptoStream);
-            loStreamWriter = new StreamWriter(loFileStreamOut);
 
             //Read the input file in blocks and write the decrypted output to the output file
             byte[] buffer = new byte[255];
@@ -411,9 +407,7 @@ namespace Utility
             }
 
             //Close the files
-            loStreamReader.Close();
             loCryptoStream.Close();
-            loStreamWriter.Close();
             loFileStreamIn.Close();
             loFileStreamOut.Close();
 
