@@ -836,19 +836,14 @@ namespace ConnectorUI
                             MainFrameControl.cmbSiteName.SelectedIndex = site.Rank - 1;
                             MainFrameControl.SelectedMainSiteIndex = site.Rank - 1;
 
+                            MainFrameControl.mobjSite = site;
+                            SidePanelControl.CurrentSite = site;
                             if (objFavoriteItem != null && objFavoriteItem.SubSite.URL!=String.Empty)
                             {
-                                // With a subsite, the matched site is taken and only its URL is
-                                // pointed at the subsite. Its other fields stay as they were.
-                                MainFrameControl.mobjSite = site;
-                                SidePanelControl.CurrentSite = site;
+                                // With a subsite, only the matched site's URL is pointed at the
+                                // subsite. Its other fields stay as they were.
                                 MainFrameControl.mobjSite.URL = objFavoriteItem.SubSite.URL;
                                 SidePanelControl.CurrentSite.URL = objFavoriteItem.SubSite.URL;
-                            }
-                            else
-                            {
-                                MainFrameControl.mobjSite = site;
-                                SidePanelControl.CurrentSite = site;
                             }
 
                             if (lstrType == "FOLDER" || lstrType == "DOCLIB")
