@@ -190,8 +190,13 @@ namespace ConnectorUI
                             // has no extension part.
                             if (lstrFileName.Length > 44)
                             {
-                                string lstrFileExt = lstrFileName.LastIndexOf(".") >= 0 ? lstrFileName.Substring(lstrFileName.LastIndexOf(".")) : string.Empty;
-                                string lstrFileNameWithoutExt = lstrFileName.LastIndexOf(".") >= 0 ? lstrFileName.Substring(0, lstrFileName.LastIndexOf(".")) : lstrFileName;
+                                int lintDotIndex = lstrFileName.LastIndexOf(".");
+                                if (lintDotIndex < 0)
+                                {
+                                    lintDotIndex = lstrFileName.Length;
+                                }
+                                string lstrFileExt = lstrFileName.Substring(lintDotIndex);
+                                string lstrFileNameWithoutExt = lstrFileName.Substring(0, lintDotIndex);
                                 lstrFileName = lstrFileNameWithoutExt.Substring(0, 26) + "..." + lstrFileNameWithoutExt.Substring(lstrFileNameWithoutExt.Length - 2, 2) + lstrFileExt;
 
                                 objUpdates.lblFileName.ToolTip = lstrFileNameToolTip;
