@@ -742,8 +742,8 @@ namespace SharePointConnector
                 if (lstrListName != string.Empty)
                 {
                     // When an alternate URL was recorded for this item, the folder and the
-                    // FileLeafRef filter are built from that URL, and the full lowercased
-                    // alternate URL is used as the filter value.
+                    // FileLeafRef filter are built from that URL; the filter value is the
+                    // lowercased file name that ends it.
                     string norvevikURL = URLLookUpDictionary.GetNorvevikURL(pstrItemURL);
                     if (norvevikURL != string.Empty)
                     {
@@ -758,7 +758,7 @@ namespace SharePointConnector
 
                         loNodeQueryOptions.InnerXml = "<Folder>" + System.Security.SecurityElement.Escape(lstrFolderPath) + "</Folder>";
 
-                        loNodeQuery.InnerXml = "<Where><Eq><FieldRef Name='FileLeafRef' /><Value Type='Text'>" + System.Security.SecurityElement.Escape(norvevikURL.ToLower()) + "</Value></Eq></Where>";
+                        loNodeQuery.InnerXml = "<Where><Eq><FieldRef Name='FileLeafRef' /><Value Type='Text'>" + System.Security.SecurityElement.Escape(norvevikURL.Substring(norvevikURL.LastIndexOf('/') + 1).ToLower()) + "</Value></Eq></Where>";
                     }
                     else
                     {

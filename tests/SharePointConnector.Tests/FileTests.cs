@@ -135,6 +135,20 @@ namespace SharePointConnector.Tests
         }
 
         [Fact]
+        public void Properties_OfItemWithAlternateURL_FoundByItsFileName()
+        {
+            string lstrPortal = Server.BaseURL + "/portal", lstrURL, lstrTitle, lstrList;
+            Assert.True(Connector.ValidateSite(lstrPortal, User, Password, Domain, out lstrURL, out lstrTitle));
+            Upload(lstrPortal + "/Docs", "alt.txt", "alt");
+            // Listing records each item's alternate URL, which GetFileProperties then filters by.
+            Connector.GetListItems(lstrPortal, lstrPortal + "/Docs", User, Password, Domain);
+
+            DataTable ldtFile = Connector.GetFileProperties(lstrPortal, lstrPortal + "/Docs/alt.txt", User, Password, Domain, out lstrList);
+
+            Assert.Equal("alt.txt", ldtFile.Rows.Cast<DataRow>().Single()["ows_LinkFileName"]);
+        }
+
+        [Fact]
         public void Views_ListedAndReadByName()
         {
             DataTable ldtViews = Connector.GetAllViews(Site, "Docs", User, Password, Domain);
