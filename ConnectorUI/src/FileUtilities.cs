@@ -277,7 +277,7 @@ namespace ConnectorUI
                     {
                         return false;
                     }
-                    return true;
+                    return false;
                 }
             }
         }
@@ -323,7 +323,7 @@ namespace ConnectorUI
                     {
                         return false;
                     }
-                    return true;
+                    return false;
                 }
             }
             
