@@ -1331,8 +1331,8 @@ namespace ConnectorUI
                     SidePanelControl.mstrFolderURL, SidePanelControl, SidePanelControl.MainFrameControl);
                 string lstrResult = string.Empty;
                 // Pasting happens before the network check and before any original is deleted, so
-                // a cut source is removed only after PasteFiles has returned.
-                loDargDrop.PasteFiles();
+                // a cut source is removed only after PasteFiles has uploaded its copy.
+                loDargDrop.PasteFiles(SidePanelControl.mblnCutOperation);
 
                 // The current site's listing is reloaded right after pasting, before the network
                 // check and before any original is deleted.
@@ -1347,17 +1347,24 @@ namespace ConnectorUI
                         loDargDrop.PasteOutlookFile();
                         System.Windows.Clipboard.Clear();
                     }
-                    // This completes a cut: every original recorded by lmiCutMenu_Click is deleted
-                    // by its URL and ows_ID. Afterwards the clipboard, the recorded items, the cut
-                    // flag and the static folder path are cleared, whatever each DeleteFile
-                    // returned.
+                    // This completes a cut: an original recorded by lmiCutMenu_Click is deleted by
+                    // its URL and ows_ID once its copy stands in this folder, at another URL, and
+                    // its record goes when the delete succeeds. Only when no record is left are the
+                    // clipboard, the cut flag and the static folder path cleared; else the cut
+                    // stays pending for the originals that were kept.
                     if (SidePanelControl.mblnCutOperation)
                     {
-                        foreach (KeyValuePair<string, int> lkv in SidePanelControl.mdFileIndexPath)
+                        foreach (KeyValuePair<string, int> lkv in SidePanelControl.mdFileIndexPath.ToList())
                         {
-                            SharePointConnector.Connector.DeleteFile(SidePanelControl.CurrentSite.URL, lkv.Key, lkv.Value.ToString(), SidePanelControl.CurrentSite.UserID,
-                              SidePanelControl.CurrentSite.Password, SidePanelControl.CurrentSite.Domain, out lstrResult);
+                            string lstrName = lkv.Key.Substring(lkv.Key.LastIndexOf('/') + 1);
+                            if (lkv.Key != Uri.UnescapeDataString(SidePanelControl.mstrFolderURL.TrimEnd('/') + "/" + lstrName)
+                                && loDargDrop.IsRemoteFileExesists(SidePanelControl.CurrentSite, SidePanelControl.mstrFolderURL, lstrName)
+                                && SharePointConnector.Connector.DeleteFile(SidePanelControl.CurrentSite.URL, lkv.Key, lkv.Value.ToString(), SidePanelControl.CurrentSite.UserID,
+                              SidePanelControl.CurrentSite.Password, SidePanelControl.CurrentSite.Domain, out lstrResult) == true)
+                                SidePanelControl.mdFileIndexPath.Remove(lkv.Key);
                         }
+                        if (SidePanelControl.mdFileIndexPath.Count > 0)
+                            return;
                         System.Windows.Clipboard.Clear();
                         SidePanelControl.mdFileIndexPath.Clear();
                         SidePanelControl.mblnCutOperation = false;

@@ -210,7 +210,7 @@ namespace ConnectorUI
         #endregion
 
         #region PasteFiles
-        public void PasteFiles()
+        public void PasteFiles(bool pblnWait = false)
         {
             try
             {
@@ -234,7 +234,12 @@ namespace ConnectorUI
                 // The upload runs on a thread-pool thread so the UI stays responsive. UI updates
                 // inside UploadFiles are therefore marshalled through the dispatchers. No
                 // EndInvoke is called, because the delegate's own catch logs any failure.
-                loNewUploadFileDelegate.BeginInvoke(paths, null, null);
+                // A paste that completes a cut waits for the upload, as the cut waited for the
+                // download, so that its originals are deleted only after their copies are up.
+                if (pblnWait)
+                    UploadFiles(paths);
+                else
+                    loNewUploadFileDelegate.BeginInvoke(paths, null, null);
             }
             catch (Exception exp)
             {
